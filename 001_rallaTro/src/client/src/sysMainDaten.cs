@@ -4,7 +4,6 @@ using System.Xml;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
-using Zip;
 using log4net;
 using System.Reflection;
 

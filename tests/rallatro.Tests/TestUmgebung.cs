@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Mono.Data.Sqlite;
+
+namespace RallaTro.Tests
+{
+	/// <summary>
+	/// Ein eigener Ordner je Test mit einer leeren db.mdb aus dem Schema und einem Bilderordner
+	/// </summary>
+	public class TestUmgebung : IDisposable
+	{
+		public string pfad;
+		public Konfig konfig;
+
+		public TestUmgebung()
+		{
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			pfad = Path.Combine(Path.GetTempPath(), "rallatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+			Directory.CreateDirectory(pfad + "images");
+			using (SqliteConnection conn = new SqliteConnection("Data Source=" + pfad + "db.mdb"))
+			{
+				conn.Open();
+				new SqliteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), conn).ExecuteNonQuery();
+			}
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"), pfad + "config.xml");
+			konfig = new Konfig();
+			konfig.dbConnectString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + pfad + "db.mdb";
+			konfig.bildPath = pfad + "images";
+		}
+
+		public string bildDatei(string name, Color farbe)
+		{
+			string datei = pfad + name;
+			using (Bitmap bmp = new Bitmap(40, 30))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.Clear(farbe);
+				}
+				bmp.Save(datei, System.Drawing.Imaging.ImageFormat.Jpeg);
+			}
+			return datei;
+		}
+
+		public DatArtikel neuerArtikel(string lagerNr, string bezeichnung, decimal preis, int status, int kategorieId)
+		{
+			DatArtikel artikel = new DatArtikel(konfig);
+			artikel.lagerNr = lagerNr;
+			artikel.bezeichnung = bezeichnung;
+			artikel.preis = preis;
+			artikel.status = status;
+			artikel.kategorieId = kategorieId;
+			artikel.mustWebAdd = true;
+			artikel.setNew(true);
+			return artikel;
+		}
+
+		/// <summary>
+		/// Fuehrt die statische Methode "Klasse.Methode" dieser Tests in einem eigenen Prozess aus,
+		/// dessen Programmordner (Application.StartupPath) der Testordner ist; Asserts gelten dort.
+		/// </summary>
+		public string imProgrammordner(string methode, params string[] argumente)
+		{
+			string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			string exe = Path.GetFileName(typeof(TestUmgebung).Assembly.Location);
+			File.Copy(bin + exe, pfad + exe, true);
+			File.Copy(bin + exe + ".config", pfad + exe + ".config", true);
+			ProcessStartInfo info = new ProcessStartInfo("mono", "--debug \"" + pfad + exe + "\" " + methode + " " + string.Join(" ", argumente));
+			info.UseShellExecute = false;
+			info.RedirectStandardOutput = true;
+			info.RedirectStandardError = true;
+			info.EnvironmentVariables["MONO_PATH"] = bin;
+			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			info.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
+			using (Process p = Process.Start(info))
+			{
+				string ausgabe = p.StandardOutput.ReadToEnd();
+				string fehler = p.StandardError.ReadToEnd();
+				p.WaitForExit();
+				if (p.ExitCode != 0)
+				{
+					throw new Exception(methode + " (" + p.ExitCode + "): " + ausgabe + fehler);
+				}
+				return ausgabe;
+			}
+		}
+
+		public static int Main(string[] args)
+		{
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			string[] teile = args[0].Split('.');
+			try
+			{
+				typeof(TestUmgebung).Assembly.GetType("RallaTro.Tests." + teile[0]).GetMethod(teile[1]).Invoke(null, new object[] { args.Skip(1).ToArray() });
+				return 0;
+			}
+			catch (System.Reflection.TargetInvocationException ex)
+			{
+				Console.WriteLine(ex.InnerException);
+				return 1;
+			}
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				Directory.Delete(pfad, true);
+			}
+			catch (Exception)
+			{
+			}
+		}
+	}
+}
