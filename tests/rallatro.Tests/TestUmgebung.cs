@@ -17,17 +17,28 @@ namespace RallaTro.Tests
 		public string pfad;
 		public Konfig konfig;
 
-		public TestUmgebung()
+		private bool eigenerOrdner;
+
+		public TestUmgebung() : this(null)
+		{
+		}
+
+		/// <param name="ordner">ein Ordner, den eine TestUmgebung schon angelegt hat, oder null fuer einen neuen</param>
+		public TestUmgebung(string ordner)
 		{
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
-			pfad = Path.Combine(Path.GetTempPath(), "rallatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-			Directory.CreateDirectory(pfad + "images");
-			using (SqliteConnection conn = new SqliteConnection("Data Source=" + pfad + "db.mdb"))
+			eigenerOrdner = ordner == null;
+			pfad = eigenerOrdner ? Path.Combine(Path.GetTempPath(), "rallatro_" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar : ordner;
+			if (eigenerOrdner)
 			{
-				conn.Open();
-				new SqliteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), conn).ExecuteNonQuery();
+				Directory.CreateDirectory(pfad + "images");
+				using (SqliteConnection conn = new SqliteConnection("Data Source=" + pfad + "db.mdb"))
+				{
+					conn.Open();
+					new SqliteCommand(File.ReadAllText(bin + "schema.sql"), conn).ExecuteNonQuery();
+				}
+				File.Copy(bin + "config.xml", pfad + "config.xml");
 			}
-			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"), pfad + "config.xml");
 			konfig = new Konfig();
 			konfig.dbConnectString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + pfad + "db.mdb";
 			konfig.bildPath = pfad + "images";
@@ -61,16 +72,24 @@ namespace RallaTro.Tests
 		}
 
 		/// <summary>
-		/// Fuehrt die statische Methode "Klasse.Methode" dieser Tests in einem eigenen Prozess aus,
-		/// dessen Programmordner (Application.StartupPath) der Testordner ist; Asserts gelten dort.
+		/// Fuehrt die statische Methode "Klasse.Methode" dieser Tests in einem eigenen Prozess aus, dessen
+		/// Programmordner (Application.StartupPath) der Testordner ist, mit der .config der Tests als eigener;
+		/// Asserts gelten dort. (Im Testhost verliert Mono die appSettings, sobald der Webservice-Proxy arbeitet.)
 		/// </summary>
+		private static string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+		private static string exe = Path.GetFileName(typeof(TestUmgebung).Assembly.Location);
+
 		public string imProgrammordner(string methode, params string[] argumente)
 		{
-			string bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-			string exe = Path.GetFileName(typeof(TestUmgebung).Assembly.Location);
 			File.Copy(bin + exe, pfad + exe, true);
 			File.Copy(bin + exe + ".config", pfad + exe + ".config", true);
-			ProcessStartInfo info = new ProcessStartInfo("mono", "--debug \"" + pfad + exe + "\" " + methode + " " + string.Join(" ", argumente));
+			File.Copy(bin + "schema.sql", pfad + "schema.sql", true);
+			return ausfuehren(pfad + exe, methode, argumente);
+		}
+
+		private static string ausfuehren(string programm, string methode, string[] argumente)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("mono", "--debug \"" + programm + "\" " + methode + " " + string.Join(" ", argumente));
 			info.UseShellExecute = false;
 			info.RedirectStandardOutput = true;
 			info.RedirectStandardError = true;
@@ -79,8 +98,10 @@ namespace RallaTro.Tests
 			info.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
 			using (Process p = Process.Start(info))
 			{
+				string fehler = "";
+				p.ErrorDataReceived += (s, e) => fehler += e.Data + "\n";
+				p.BeginErrorReadLine();
 				string ausgabe = p.StandardOutput.ReadToEnd();
-				string fehler = p.StandardError.ReadToEnd();
 				p.WaitForExit();
 				if (p.ExitCode != 0)
 				{
@@ -110,7 +131,10 @@ namespace RallaTro.Tests
 		{
 			try
 			{
-				Directory.Delete(pfad, true);
+				if (eigenerOrdner)
+				{
+					Directory.Delete(pfad, true);
+				}
 			}
 			catch (Exception)
 			{

@@ -7,7 +7,6 @@ namespace dravivia.webservices
 	using System.Web.Services;
 	using System.Web.Services.Protocols;
 	using System.Web.Services.Description;
-	using System.Xml.Serialization;
 
 	[WebServiceBinding(Name = "dorvadorSoap", Namespace = "urn:dorvador")]
 	public class dorvador : SoapHttpClientProtocol
@@ -27,21 +26,5 @@ namespace dravivia.webservices
 			object[] results = this.Invoke("getProgramm", new object[] {version});
 			return ((resultGetProgramm)(results[0]));
 		}
-	}
-
-	[XmlType(Namespace = "urn:dorvador")]
-	public class programm
-	{
-		public string progVers;
-		public byte[] progDaten;
-		public byte[] helpDaten;
-	}
-
-	[XmlType(Namespace = "urn:dorvador")]
-	public class resultGetProgramm
-	{
-		public int resultCode;
-		public string resultText;
-		public programm progDaten;
 	}
 }
