@@ -1300,7 +1300,7 @@ namespace RallaTro
                         }
                         else
                         {
-                            restZusatz = temp1;
+                            restBilderZuDrucken = 0;
                         }
                         #endregion //Bild
                     }
@@ -1568,7 +1568,7 @@ namespace RallaTro
                             }
                             else
                             {
-                                restZusatz = temp1;
+                                restBilderZuDrucken = 0;
                             }
                             #endregion //Bild
                             #endregion Beschreibung fertig
