@@ -155,7 +155,6 @@ namespace RallaTro.Tests
 		}
 	}
 
-	[Collection("Portal")]
 	public class StatistikTests
 	{
 		[Fact]

@@ -10,6 +10,9 @@ using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
+// Mono's Windows Forms verkraften keine Dialoge in mehreren Threads zugleich
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RallaTro.Tests
 {
 	/// <summary>
@@ -54,10 +57,6 @@ namespace RallaTro.Tests
 		}
 	}
 
-	[CollectionDefinition("Portal", DisableParallelization = true)]
-	public class PortalSammlung
-	{
-	}
 
 	/// <summary>
 	/// Beantwortet modale Dialoge und Meldungen, die der getestete Code oeffnet, damit kein Test auf sie wartet

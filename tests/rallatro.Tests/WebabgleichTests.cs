@@ -7,7 +7,6 @@ using Xunit;
 
 namespace RallaTro.Tests
 {
-	[Collection("Portal")]
 	public class WebabgleichTests
 	{
 		[Fact]
