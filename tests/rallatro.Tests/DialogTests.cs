@@ -178,7 +178,7 @@ namespace RallaTro.Tests
 				{
 					texte = new[] { "lb_portalArtikel", "lb_portalBilder", "lb_lokalArtikel", "lb_meldung" }.Select(n => Dialoge.control<Label>(f, n).Text)
 						.Concat(Dialoge.control<ListView>(f, "lv_status").Items.Cast<ListViewItem>().Select(i => i.Text + ":" + i.SubItems[1].Text)).ToArray();
-					f.Close();
+					f.DialogResult = DialogResult.Cancel;
 				};
 				form.ShowDialog();
 			}

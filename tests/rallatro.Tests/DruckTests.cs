@@ -46,7 +46,7 @@ namespace RallaTro.Tests
 					Dialoge.control<RadioButton>(f, nurMarkierte ? "rb_auswahl" : "rb_alle").Checked = true;
 					Dialoge.control<RadioButton>(f, einzeln ? "rb_einzel" : "rb_liste").Checked = true;
 					Dialoge.control<Button>(f, "bt_vorschau").PerformClick();
-					f.Close();
+					f.DialogResult = DialogResult.Cancel;
 				}
 				else
 				{
@@ -55,7 +55,7 @@ namespace RallaTro.Tests
 					dokument.PrintController = vorschau;
 					dokument.Print();
 					anzahl = vorschau.GetPreviewPageInfo().Length;
-					f.Close();
+					f.DialogResult = DialogResult.Cancel;
 				}
 			};
 			form.ShowDialog();

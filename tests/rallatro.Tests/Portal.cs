@@ -99,6 +99,10 @@ namespace RallaTro.Tests
 						try
 						{
 							bearbeiten(form);
+							if (form.DialogResult == DialogResult.None)
+							{
+								throw new Exception(form.Text + " ist offen geblieben");
+							}
 						}
 						catch (Exception ex)
 						{

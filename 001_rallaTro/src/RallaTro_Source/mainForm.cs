@@ -20,6 +20,7 @@ namespace RallaTro
 		public DatArtikelListe artikelListe = null;
 		public string appPath = "";
 		private bool isAuswahlChanged = false;
+		private bool isBeendet = false;		// Application.Exit schickt unter Mono erneut WM_CLOSE
 		// Logger deklarieren
 		private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 		// Fehlerobjekt
@@ -992,6 +993,8 @@ namespace RallaTro
 			switch (m.Msg) 
 			{
 				case WM_CLOSE:      
+					if (isBeendet) break;
+					isBeendet = true;
 					logDebug("WM_CLOSE");
 					logInfo("Programm beendet");
 					sysMainObj.lastChange = DateTime.Now;

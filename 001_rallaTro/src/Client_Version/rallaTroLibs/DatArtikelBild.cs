@@ -91,8 +91,8 @@ namespace RallaTro
 		public string getBildFileName()
 		{
 			string fileName = "";
-			fileName = this.konfigObj.bildPath + Path.DirectorySeparatorChar + this.artikelId.ToString() + "_" + this.lfdId.ToString() + ".jpg";
-			return fileName;
+			fileName = this.konfigObj.bildPath + "\\" + this.artikelId.ToString() + "_" + this.lfdId.ToString() + ".jpg";
+			return fileName.Replace('\\', Path.DirectorySeparatorChar);
 		}
 
         /**
@@ -109,7 +109,7 @@ namespace RallaTro
 
             try
             {
-                fileName = this.konfigObj.bildPath + Path.DirectorySeparatorChar + this.artikelId.ToString() + "_" + this.lfdId.ToString() + ".jpg";
+                fileName = getBildFileName();
                 if(this.image != null) this.image.Dispose();
                 this.image = null;
                 GC.Collect();
@@ -138,7 +138,7 @@ namespace RallaTro
 
             try
             {
-                fileName = this.konfigObj.bildPath + Path.DirectorySeparatorChar + this.artikelId.ToString() + "_" + this.lfdId.ToString() + ".jpg";
+                fileName = getBildFileName();
                 if(this.getIsNew() && !this.getIsDeleted() && !this.mustWebDelete)
                 {
                     this.image.Save(fileName);
