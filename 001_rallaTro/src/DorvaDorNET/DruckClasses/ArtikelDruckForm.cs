@@ -191,6 +191,7 @@ namespace RallaTro
 			// 
 			// printPreviewDialog1
 			// 
+			this.printPreviewDialog1.ClientSize = new System.Drawing.Size(800, 600);
 			this.printPreviewDialog1.Document = this.printDocument1;
 			this.printPreviewDialog1.Name = "printPreviewDialog1";
 			// 
@@ -296,12 +297,32 @@ namespace RallaTro
 			druckArtikel = null;
 		}
 
+		private void printDocument1_PrintPage(object sender, PrintPageEventArgs e)
+		{
+			if (printDocument1.PrintController.IsPreview)
+			{
+				seiteDrucken(e.Graphics, e);
+				return;
+			}
+			// Mono zeichnet Text in Rechtecken nicht auf den Drucker: die Seite geht als Bild (200 dpi) hinaus
+			using (Bitmap seite = new Bitmap(e.PageBounds.Width * 2, e.PageBounds.Height * 2))
+			{
+				seite.SetResolution(200, 200);
+				using (Graphics g = Graphics.FromImage(seite))
+				{
+					g.Clear(Color.White);
+					g.ScaleTransform(2, 2);
+					seiteDrucken(g, e);
+				}
+				e.Graphics.DrawImage(seite, 0, 0, e.PageBounds.Width, e.PageBounds.Height);
+			}
+		}
+
 		/// <summary>
 		/// Fuellt eine Seite: Kopf, Artikel (ein nicht fertiger Artikel geht auf der naechsten Seite weiter), Fuss
 		/// </summary>
-		private void printDocument1_PrintPage(object sender, PrintPageEventArgs e)
+		private void seiteDrucken(Graphics g, PrintPageEventArgs e)
 		{
-			Graphics g = e.Graphics;
 			Rectangle rand = e.MarginBounds;
 			bool listenDruck = rb_liste.Checked;
 			bool mitBild = cb_mitBild.Checked;
