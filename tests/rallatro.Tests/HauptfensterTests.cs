@@ -68,7 +68,7 @@ namespace RallaTro.Tests
 		private static TestUmgebung umg;
 
 		// legt die Kategorien an (wie ein Webabgleich) und die Artikel (lagerNr, status, preis, kategorie)
-		private static void daten(bool kategorien, params object[][] artikel)
+		internal static void daten(bool kategorien, params object[][] artikel)
 		{
 			umg = new TestUmgebung(Application.StartupPath + "/");
 			if (kategorien)
@@ -92,7 +92,7 @@ namespace RallaTro.Tests
 			}
 		}
 
-		private static mainForm starten(Dialoge dialoge)
+		internal static mainForm starten(Dialoge dialoge)
 		{
 			mainForm form = new mainForm();
 			form.Show();
@@ -100,7 +100,7 @@ namespace RallaTro.Tests
 			return form;
 		}
 
-		private static void menue(Form form, params string[] pfad)
+		internal static void menue(Form form, params string[] pfad)
 		{
 			Menu menu = form.Menu;
 			foreach (string text in pfad)

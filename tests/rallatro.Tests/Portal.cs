@@ -99,7 +99,7 @@ namespace RallaTro.Tests
 						try
 						{
 							bearbeiten(form);
-							if (form.DialogResult == DialogResult.None)
+							if (form.DialogResult == DialogResult.None && form.Visible && !form.IsDisposed)
 							{
 								throw new Exception(form.Text + " ist offen geblieben");
 							}

@@ -2151,7 +2151,7 @@ namespace RallaTro
 						if(MessageBox.Show(message, Application.ProductName, 
 							MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 						{
-							localpath = Application.StartupPath + "\\dravivia.exe";
+							localpath = System.IO.Path.Combine(Application.StartupPath, "dravivia.exe");
 							System.Diagnostics.Process.Start(localpath, result.pVersion);
 							menuItemProgrammBeenden_Click(null, new EventArgs());
 						}

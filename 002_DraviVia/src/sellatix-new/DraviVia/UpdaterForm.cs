@@ -211,7 +211,7 @@ namespace dravivia
 					MessageBoxButtons.YesNo,
 					MessageBoxIcon.Question) == DialogResult.Yes)
 				{
-					exefile=Application.StartupPath+"\\rallatro.exe";
+					exefile=System.IO.Path.Combine(Application.StartupPath, "rallatro.exe");
 					System.Diagnostics.Process.Start(exefile);
 				}
 			}
