@@ -116,12 +116,9 @@ namespace RallaTro.Tests
 				.Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
 		}
 
+		// der Artikel mit dieser Lagernummer, ganz aus der Datenbank gelesen (oder null)
 		private static DatArtikel gelesen(string lagerNr)
 		{
-			DatArtikelListe alle = new DatArtikelListe(umg.konfig);
-			Assert.True(alle.read(null, true) || true);
-			DatArtikel pruefer = new DatArtikel(umg.konfig);
-			DatArtikelVorgaben vorgaben = new DatArtikelVorgaben();
 			foreach (int id in Enumerable.Range(1, 20))
 			{
 				DatArtikel artikel = new DatArtikel(umg.konfig);
