@@ -18,7 +18,7 @@ namespace RallaTro.Tests
 			umg.Dispose();
 		}
 
-		// oeffnet den Bilddialog wie der Artikeldialog; die Quellen werden der Reihe nach mit OK versucht
+		// oeffnet den Bilddialog wie der Artikeldialog; die Quellen werden der Reihe nach mit OK versucht, eine Adresse erst mit Laden
 		private ArtikelBildForm bildWaehlen(Dialoge dialoge, bool web, params string[] quellen)
 		{
 			ArtikelBildForm form = new ArtikelBildForm();
@@ -29,6 +29,10 @@ namespace RallaTro.Tests
 				{
 					Dialoge.control<RadioButton>(f, web ? "rb_web" : "rb_datei").Checked = true;
 					Dialoge.control<TextBox>(f, web ? "tb_webUrl" : "tb_datei").Text = quelle;
+					if (web)
+					{
+						Dialoge.control<Button>(f, "bt_webLaden").PerformClick();
+					}
 					Dialoge.control<Button>(f, "bt_ok").PerformClick();
 				}
 			};
@@ -45,9 +49,12 @@ namespace RallaTro.Tests
 			{
 				ArtikelBildForm form = bildWaehlen(dialoge, false, umg.pfad + "brief.txt", datei);
 				Assert.Single(dialoge.meldungen, m => m.Contains("brief.txt' ist kein Bild"));
-				Assert.Equal(datei, form.bildFileName);
+				// eine Kopie: der Artikel loescht sie als temporaere Datei
+				Assert.NotEqual(datei, form.bildFileName);
+				Assert.Equal(File.ReadAllBytes(datei), File.ReadAllBytes(form.bildFileName));
 				Assert.False(form.isWebBild);
 				Assert.True(new DatArtikelBild(umg.konfig).setBild(form.bildFileName));
+				File.Delete(form.bildFileName);
 			}
 		}
 
@@ -59,11 +66,21 @@ namespace RallaTro.Tests
 			HttpListener server = new HttpListener();
 			server.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			server.Start();
+			int bildAnfragen = 0;
 			Thread antworten = new Thread(() =>
 			{
-				for (int i = 0; i < 2; i++)
+				while (server.IsListening)
 				{
-					HttpListenerContext anfrage = server.GetContext();
+					HttpListenerContext anfrage;
+					try
+					{
+						anfrage = server.GetContext();
+					}
+					catch (HttpListenerException)
+					{
+						break;
+					}
+					bildAnfragen += anfrage.Request.Url.AbsolutePath == "/blau.jpg" ? 1 : 0;
 					byte[] inhalt = anfrage.Request.Url.AbsolutePath == "/blau.jpg" ? bild : System.Text.Encoding.UTF8.GetBytes("<html>kein Bild</html>");
 					anfrage.Response.OutputStream.Write(inhalt, 0, inhalt.Length);
 					anfrage.Response.Close();
@@ -71,16 +88,21 @@ namespace RallaTro.Tests
 			});
 			antworten.Start();
 			string url = "http://127.0.0.1:" + port + "/blau.jpg";
+			string[] vorher = Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp");
 			using (Dialoge dialoge = new Dialoge())
 			{
 				ArtikelBildForm form = bildWaehlen(dialoge, true, "http://127.0.0.1:" + port + "/seite.html", url);
-				Assert.Single(dialoge.meldungen, m => m.Contains("kommt kein Bild"));
+				Assert.Equal(2, dialoge.meldungen.Count(m => m.Contains("kommt kein Bild")));
 				Assert.True(form.isWebBild);
 				Assert.Equal(url, form.webBildUrl);
 				Assert.True(new DatArtikelBild(umg.konfig).setBild(form.bildFileName));
+				// einmal geholt, und nur die zurueckgegebene Datei bleibt
+				Assert.Equal(1, bildAnfragen);
+				Assert.Equal(new[] { form.bildFileName }, Directory.GetFiles(Path.GetTempPath(), "tmp*.tmp").Except(vorher));
+				File.Delete(form.bildFileName);
 			}
-			antworten.Join();
 			server.Stop();
+			antworten.Join();
 		}
 
 		[Fact]

@@ -313,6 +313,11 @@ namespace RallaTro.Tests
 		public static void preisaenderung(string[] args)
 		{
 			daten(true, new object[] { "A", 0, 10M, 2 }, new object[] { "B", 1, 19.99M, 2 });
+			DatArtikel b = gelesen("B");
+			b.mwst = 19;
+			b.gekauftPreis = 80M;
+			b.setModify(true);
+			Assert.True(b.write());
 			using (Dialoge dialoge = new Dialoge())
 			{
 				mainForm form = starten(dialoge);
@@ -326,6 +331,9 @@ namespace RallaTro.Tests
 				Assert.Equal(11.00M, gelesen("A").preis);
 				Assert.Equal(22.00M, gelesen("B").preis);
 				Assert.True(gelesen("B").mustWebChange);
+				// was die Liste nicht zeigt, bleibt
+				Assert.Equal(19, gelesen("B").mwst);
+				Assert.Equal(80M, gelesen("B").gekauftPreis);
 				Assert.Equal(new[] { "A|Artikel A|0|11,00|n. veröffentlicht", "B|Artikel B|0|22,00|veröffentlicht" }, liste(form));
 			}
 		}

@@ -229,6 +229,8 @@ namespace RallaTro
 		{
 			if (druckVorbereiten())
 			{
+				// jede Aktion mit einer eigenen Steuerung: was die andere hinterliess, stoert nicht
+				printDocument1.PrintController = new PreviewPrintController();
 				printPreviewDialog1.ShowDialog(this);
 				druckAufraeumen();
 			}
@@ -238,6 +240,7 @@ namespace RallaTro
 		{
 			if (druckVorbereiten())
 			{
+				printDocument1.PrintController = new StandardPrintController();
 				if (printDialog1.ShowDialog(this) == DialogResult.OK)
 				{
 					printDocument1.Print();
@@ -366,7 +369,9 @@ namespace RallaTro
 					}
 					else if (posY + hoehe <= rand.Bottom - fussHoehe)
 					{
-						posY += druckArtikel.print(true, mitBild, g, rand, posY);
+						// print() gibt nur die Hoehe des Textes: weiter um die Hoehe, die calc() fuer den Artikel gab
+						druckArtikel.print(true, mitBild, g, rand, posY);
+						posY += hoehe;
 						fertig = true;
 					}
 					else if (posY > ersteZeile && posY + druckArtikel.getArtikelKopfHeightForListendruck(mitBild) > rand.Bottom - fussHoehe)

@@ -460,6 +460,11 @@ namespace RallaTro
 				for(i=0;i<artikelVorschauListView.Items.Count;i++)
 				{
 				    artikelPreisObj                        = (artikelPreis)artikelVorschauListView.Items[i].Tag;
+					// den ganzen Artikel lesen, die Liste haelt nur einen Teil der Daten
+					if(artikelPreisObj.artikelObj.readById()==false)
+					{
+						throw new Exception(artikelPreisObj.artikelObj.getUserErrorText() + "\r\n" + artikelPreisObj.artikelObj.getInternErrorText());
+					}
 
 				    artikelPreisObj.artikelObj.preis       = artikelPreisObj.newPreis;
 					// Wenn etwas geändert wurde, dann Artikeldatensatz speichern

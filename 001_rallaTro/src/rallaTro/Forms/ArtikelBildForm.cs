@@ -15,6 +15,7 @@ namespace RallaTro
 		public string bildFileName = "";
 		public bool isWebBild;
 		public string webBildUrl = "";
+		private string bildHerkunft = "";
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.RadioButton rb_datei;
 		private System.Windows.Forms.TextBox tb_datei;
@@ -42,6 +43,11 @@ namespace RallaTro
 		{
 			if( disposing )
 			{
+				// ohne OK gehoert die temporaere Datei niemandem
+				if (DialogResult != DialogResult.OK && bildFileName.Length > 0)
+				{
+					File.Delete(bildFileName);
+				}
 				if (imageBox.Image != null)
 				{
 					imageBox.Image.Dispose();
@@ -235,19 +241,27 @@ namespace RallaTro
 
 		private void bt_ok_Click(object sender, System.EventArgs e)
 		{
-			// nur mit einem Bild, das sich laden laesst
-			if (bildLaden())
+			// nur mit einem Bild, das sich laden laesst; ein schon geladenes wird nicht noch einmal geholt
+			if ((bildFileName.Length > 0 && herkunft() == bildHerkunft) || bildLaden())
 			{
 				DialogResult = DialogResult.OK;
 			}
 		}
 
 		/// <summary>
-		/// Laedt das Bild der gewaehlten Herkunft in die Vorschau; eine Internetadresse wird in eine temporaere Datei geholt
+		/// Die gewaehlte Herkunft: Datei oder Internetadresse
+		/// </summary>
+		private string herkunft()
+		{
+			return rb_web.Checked ? "web " + tb_webUrl.Text.Trim() : "datei " + tb_datei.Text.Trim();
+		}
+
+		/// <summary>
+		/// Laedt das Bild der gewaehlten Herkunft in die Vorschau; Datei wie Internetadresse werden in eine temporaere Datei geholt
 		/// </summary>
 		private bool bildLaden()
 		{
-			string datei = tb_datei.Text.Trim();
+			string datei = Path.GetTempFileName();
 			Image bild = null;
 
 			reset();
@@ -256,10 +270,13 @@ namespace RallaTro
 			{
 				if (rb_web.Checked)
 				{
-					datei = Path.GetTempFileName();
 					WebClient wClient = new WebClient();
 					wClient.DownloadFile(tb_webUrl.Text.Trim(), datei);
 					wClient.Dispose();
+				}
+				else
+				{
+					File.Copy(tb_datei.Text.Trim(), datei, true);
 				}
 				using (FileStream stream = new FileStream(datei, FileMode.Open, FileAccess.Read))
 				{
@@ -268,8 +285,9 @@ namespace RallaTro
 			}
 			catch (Exception ex)
 			{
+				File.Delete(datei);
 				setUserError(rb_web.Checked ? "Von der Adresse '" + tb_webUrl.Text + "' kommt kein Bild."
-					: "Die Datei '" + datei + "' ist kein Bild.");
+					: "Die Datei '" + tb_datei.Text.Trim() + "' ist kein Bild.");
 				addInternErrorText(ex.Message);
 				MessageBox.Show(this, getUserErrorText(), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return false;
@@ -281,7 +299,12 @@ namespace RallaTro
 			}
 			imageBox.Image = bild;
 			sysMainObj.passImageToBox(imageBox);
+			if (bildFileName.Length > 0)
+			{
+				File.Delete(bildFileName);
+			}
 			bildFileName = datei;
+			bildHerkunft = herkunft();
 			isWebBild = rb_web.Checked;
 			webBildUrl = isWebBild ? tb_webUrl.Text.Trim() : "";
 			return true;
