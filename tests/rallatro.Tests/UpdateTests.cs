@@ -32,7 +32,7 @@ namespace RallaTro.Tests
 		}
 
 		[Fact]
-		public void UpdaterTauschtProgrammUndHilfedatei_UnbekannteVersionLaesstAllesStehen()
+		public void UpdaterTauschtProgrammUndHilfedatei_UnbekannteVersionOderFehlendeHilfedateiLaesstDasProgrammStehen()
 		{
 			using (TestUmgebung umg = new TestUmgebung())
 			{
@@ -46,6 +46,14 @@ namespace RallaTro.Tests
 					Assert.Equal("altes Programm", File.ReadAllText(umg.pfad + "rallatro.exe"));
 					Assert.Equal("alte Hilfe", File.ReadAllText(umg.pfad + "dorvador.chm"));
 
+					// ohne Hilfedatei bricht das Update ab: das bestehende Programm kommt an seinen Platz zurueck
+					File.Delete(umg.pfad + "dorvador.chm");
+					Assert.Contains("Fehler beim Umbennen der bestehenden Hilfedatei", umg.imProgrammordner("UpdateTests.aktualisieren", "9.9.9.9"));
+					Assert.Equal("altes Programm", File.ReadAllText(umg.pfad + "rallatro.exe"));
+
+					// eine laengere Datei eines frueheren Versuchs wird ganz ersetzt
+					File.WriteAllText(umg.pfad + "dorvador.chm", "alte Hilfe");
+					File.WriteAllText(umg.pfad + "9.9.9.9.exe", "Programm eines frueheren Versuchs");
 					umg.imProgrammordner("UpdateTests.aktualisieren", "9.9.9.9");
 					Assert.Equal("neues Programm", File.ReadAllText(umg.pfad + "rallatro.exe"));
 					Assert.Equal("neue Hilfe", File.ReadAllText(umg.pfad + "dorvador.chm"));

@@ -139,6 +139,8 @@ namespace dravivia
 			string helpfile="";
 			System.IO.FileStream fs=null;
 			System.IO.FileInfo fi=null;
+			bool exeUmbenannt=false;
+			bool hilfeUmbenannt=false;
 
 			try
 			{
@@ -159,7 +161,7 @@ namespace dravivia
 				helpfile=Application.StartupPath+"\\"+rgp.progDaten.progVers+".chm";
 
 				progressBar1.Value=2;
-				fs=new System.IO.FileStream(exefile,System.IO.FileMode.OpenOrCreate,System.IO.FileAccess.Write,System.IO.FileShare.Write);
+				fs=new System.IO.FileStream(exefile,System.IO.FileMode.Create,System.IO.FileAccess.Write,System.IO.FileShare.Write);
 				fs.Write(rgp.progDaten.progDaten,0,rgp.progDaten.progDaten.Length);
 				fs.Close();
 				fs=null;
@@ -168,7 +170,7 @@ namespace dravivia
 				System.GC.WaitForPendingFinalizers();
 
 				progressBar1.Value=3;
-				fs=new System.IO.FileStream(helpfile,System.IO.FileMode.OpenOrCreate,System.IO.FileAccess.Write,System.IO.FileShare.Write);
+				fs=new System.IO.FileStream(helpfile,System.IO.FileMode.Create,System.IO.FileAccess.Write,System.IO.FileShare.Write);
 				fs.Write(rgp.progDaten.helpDaten,0,rgp.progDaten.helpDaten.Length);
 				fs.Close();
 				fs=null;
@@ -179,11 +181,13 @@ namespace dravivia
 				fi=new System.IO.FileInfo(Application.StartupPath+"\\rallatro.exe");
 				if (!fi.Exists) throw new Exception("Fehler beim Umbennen der bestehenden Programmdatei");
 				fi.MoveTo(Application.StartupPath+"\\rallatro.ex_");
+				exeUmbenannt=true;
 				fi=null;
 
 				fi=new System.IO.FileInfo(Application.StartupPath+"\\dorvador.chm");
 				if (!fi.Exists) throw new Exception("Fehler beim Umbennen der bestehenden Hilfedatei");
 				fi.MoveTo(Application.StartupPath+"\\dorvador.ch_");
+				hilfeUmbenannt=true;
 				fi=null;
 
 				fi=new System.IO.FileInfo(exefile);
@@ -217,6 +221,17 @@ namespace dravivia
 			}
 			catch (Exception ex)
 			{
+				// bestehende Dateien wieder an ihren Platz, damit das Programm weiter startet
+				if (exeUmbenannt && System.IO.File.Exists(Application.StartupPath+"\\rallatro.ex_"))
+				{
+					System.IO.File.Delete(Application.StartupPath+"\\rallatro.exe");
+					System.IO.File.Move(Application.StartupPath+"\\rallatro.ex_",Application.StartupPath+"\\rallatro.exe");
+				}
+				if (hilfeUmbenannt && System.IO.File.Exists(Application.StartupPath+"\\dorvador.ch_"))
+				{
+					System.IO.File.Delete(Application.StartupPath+"\\dorvador.chm");
+					System.IO.File.Move(Application.StartupPath+"\\dorvador.ch_",Application.StartupPath+"\\dorvador.chm");
+				}
 				MessageBox.Show("Fehler beim Update.\r\n"+ex.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 			finally
