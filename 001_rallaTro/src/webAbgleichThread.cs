@@ -327,7 +327,7 @@ namespace RallaTro
 						else if (artikelToCheck.webId > 0) //lokales löschen
 						{
 							istEnthalten = false;
-							for (l2=0; l2 < resultStatus.datenListe.Length; l2++)
+							for (l2=0; resultStatus.datenListe != null && l2 < resultStatus.datenListe.Length; l2++)
 							{
 								itemStatus = resultStatus.datenListe[l2];
 								if (itemStatus.webId == artikelToCheck.webId)

@@ -69,6 +69,7 @@ namespace RallaTro.Tests
 			DatArtikelHistorieEintrag eintrag = (DatArtikelHistorieEintrag)gelesen.historieListe.historieListe[0];
 			Assert.Equal("neu aufgenommen", eintrag.aktion);
 			Assert.True((DateTime.Now - eintrag.zeitPunkt).TotalMinutes < 1);
+			Assert.Equal(eintrag.id, ((DatArtikelHistorieEintrag)artikel.historieListe.historieListe[0]).id);
 
 			Assert.Equal(new[] { "L-1" }, gelistet(alleIn(7)));
 			Assert.Empty(gelistet(alleIn(8)));

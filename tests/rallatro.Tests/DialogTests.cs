@@ -106,6 +106,38 @@ namespace RallaTro.Tests
 		}
 
 		[Fact]
+		public void ArtikelBearbeitenBehaeltDieBetraegeAuchInEnglischerUmgebung()
+		{
+			webservices.resultArtikelKategorien web = new webservices.resultArtikelKategorien();
+			web.datenListe = new[] { new webservices.artikelKategorie { katId = 1, katElternId = 0, katName = "Möbel" } };
+			Assert.True(new DatKategorieListe(umg.konfig).webCompare(web, new ProgressBar()));
+			ArtikelForm form = new ArtikelForm();
+			form.sysMainObj = new sysMainDaten();
+			form.sysMainObj.konfig = umg.konfig;
+			form.sysMainObj.kategorieListe = new DatKategorieListe(umg.konfig);
+			Assert.True(form.sysMainObj.kategorieListe.readFromDb(false));
+			DatArtikel artikel = umg.neuerArtikel("P-1", "Pult", 12.50M, 0, 1);
+			artikel.beschreibung = "Pult aus Eiche";
+			artikel.zustand = "gut";
+			artikel.versandKosten = 4.90M;
+			artikel.gekauftPreis = 80M;
+			form.artikelObj = artikel;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+			using (Dialoge dialoge = new Dialoge())
+			{
+				dialoge.bearbeiten = f =>
+				{
+					Dialoge.control<Button>(f, "bt_change").PerformClick();
+					Dialoge.control<TextBox>(f, "tb_bezeichnung").Text = "Pult, geölt";
+					Dialoge.control<Button>(f, "bt_speichern").PerformClick();
+				};
+				Assert.Equal(DialogResult.OK, form.ShowDialog());
+			}
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			Assert.Equal(new[] { 12.50M, 4.90M, 80M }, new[] { artikel.preis, artikel.versandKosten, artikel.gekauftPreis });
+		}
+
+		[Fact]
 		public void ProgramminfoZeigtNameUndVersion()
 		{
 			string[] texte = null;
@@ -150,6 +182,7 @@ namespace RallaTro.Tests
 					Dialoge.control<TextBox>(f, "tb_versandKosten").Text = "4,90";
 					Dialoge.control<CheckBox>(f, "cb_nullPreis").Checked = true;
 					Dialoge.control<TextBox>(f, "tb_userName").Text = "demo";
+					Dialoge.control<TextBox>(f, "tb_userKw").Text = "a<b&c";
 					Dialoge.control<TextBox>(f, "tb_vorlageName").Text = "Versand";
 					Dialoge.control<TextBox>(f, "tb_vorlageInhalt").Text = "Versand innerhalb von zwei Tagen";
 					Dialoge.control<Button>(f, "bt_vorlageNeu").PerformClick();
@@ -166,6 +199,7 @@ namespace RallaTro.Tests
 			Assert.Equal(4.90M, gelesen.defaultVersandKosten);
 			Assert.True(gelesen.nullPreisErlaubt);
 			Assert.Equal("demo", gelesen.userName);
+			Assert.Equal("a<b&c", gelesen.userKw);
 
 			// wie der Artikeldialog sein Vorlagenmenue bildet
 			DatEingabeVorlageListe vorlagen = new DatEingabeVorlageListe(gelesen);

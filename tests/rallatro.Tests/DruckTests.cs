@@ -19,6 +19,7 @@ namespace RallaTro.Tests
 			DatArtikel lang = umg.neuerArtikel("B-2", "Schrank mit langer Beschreibung", 480M, 0, 1);
 			lang.beschreibung = string.Concat(Enumerable.Repeat("Eichenschrank mit geschnitzten Türen und Messingbeschlägen, gut erhalten. ", 120));
 			Assert.True(lang.bildListe.addBild(1, umg.bildDatei("schrank.jpg", Color.Brown), false, ""));
+			Assert.True(lang.bildListe.addBild(2, umg.bildDatei("tuer.jpg", Color.Brown), false, ""));
 			foreach (DatArtikel artikel in new[] { umg.neuerArtikel("A-1", "Vase", 12.50M, 0, 1), lang, umg.neuerArtikel("C-3", "Stuhl", 30M, 0, 1) })
 			{
 				Assert.True(artikel.write(), artikel.getInternErrorText());
@@ -72,6 +73,57 @@ namespace RallaTro.Tests
 				Assert.InRange(liste, 2, 3);
 				Assert.True(einzeln >= 4, einzeln + " Seiten");
 				Assert.Empty(dialoge.meldungen);
+			}
+		}
+
+		// ein Artikel, wie die Listenausgabe ihn auf eine Seite zeichnet, die unter dem Kopf beginnt
+		private static Bitmap gedruckt(DatArtikel artikel, Konfig konfig, bool listenDruck, out int hoehe)
+		{
+			Bitmap seite = new Bitmap(850, 1100);
+			using (Graphics g = Graphics.FromImage(seite))
+			{
+				g.Clear(Color.White);
+				Druck_Artikel druck = new Druck_Artikel(artikel, konfig);
+				druck.boldFont = druck.normalFontEinzel = druck.normalFontListe = druck.smallFont = new Font("Arial", 10F);
+				Rectangle rand = new Rectangle(100, 100, 650, 900);
+				hoehe = druck.calc(listenDruck, true, g, rand, 300);
+				if (!listenDruck)
+				{
+					druck.printArtikelForEinzel(g, rand, 300, 20);
+				}
+			}
+			return seite;
+		}
+
+		[Fact]
+		public void ListeZeigtErgaenzendeBedingungen_EinzelseiteSetztDasBildUnterDenTextInDieLinkeHaelfte()
+		{
+			DatArtikel artikel = umg.neuerArtikel("D-1", "Truhe", 90M, 0, 1);
+			artikel.beschreibung = "Truhe aus Kiefer";
+			Assert.True(artikel.bildListe.addBild(1, umg.bildDatei("truhe.jpg", Color.Red, 800, 600), false, ""));
+			int ohne, mit;
+			gedruckt(artikel, umg.konfig, true, out ohne).Dispose();
+			artikel.zahlungZusatz = "Nur Vorkasse";
+			gedruckt(artikel, umg.konfig, true, out mit).Dispose();
+			Assert.True(mit > ohne, mit + " <= " + ohne);
+
+			using (Bitmap seite = gedruckt(artikel, umg.konfig, false, out mit))
+			{
+				int oben = seite.Height, rechts = 0;
+				for (int y = 0; y < seite.Height; y += 2)
+				{
+					for (int x = 0; x < seite.Width; x += 2)
+					{
+						Color c = seite.GetPixel(x, y);
+						if (c.R > 200 && c.G < 80 && c.B < 80)
+						{
+							oben = Math.Min(oben, y);
+							rechts = Math.Max(rechts, x);
+						}
+					}
+				}
+				Assert.InRange(oben, 300, 1000);
+				Assert.InRange(rechts, 101, 100 + 650 / 2);
 			}
 		}
 

@@ -196,7 +196,8 @@ namespace RallaTro.Tests
 			Assert.Equal(19, neu.mwst);
 			Assert.True(neu.mustWebAdd);
 			Assert.Single(neu.bildListe.bildListe);
-			Assert.Equal("Artikel angelegt", ((DatArtikelHistorieEintrag)neu.historieListe.historieListe[0]).aktion);
+			// die abgelehnten Versuche hinterlassen keine Historie
+			Assert.Equal(new[] { "Artikel angelegt" }, neu.historieListe.historieListe.Cast<DatArtikelHistorieEintrag>().Select(e => e.aktion));
 		}
 
 		public static void bearbeitenDuplizierenLoeschen(string[] args)
@@ -321,13 +322,30 @@ namespace RallaTro.Tests
 			using (Dialoge dialoge = new Dialoge())
 			{
 				mainForm form = starten(dialoge);
+				ListView artikelListe = Dialoge.control<ListView>(form, "artikelListView");
+				artikelListe.Items[0].Selected = true;
+				artikelListe.Items[1].Selected = true;
 				dialoge.bearbeiten = f =>
 				{
-					Dialoge.control<TextBox>(f, "tb_preisChangeWert").Text = "10";
-					Dialoge.control<Button>(f, "bt_berechnen").PerformClick();
-					Dialoge.control<Button>(f, "bt_ok").PerformClick();
+					TextBox wert = Dialoge.control<TextBox>(f, "tb_preisChangeWert");
+					Button berechnen = Dialoge.control<Button>(f, "bt_berechnen");
+					Button ok = Dialoge.control<Button>(f, "bt_ok");
+					// speichern laesst sich nur, was zuletzt berechnet und angezeigt wurde
+					wert.Text = "zehn";
+					berechnen.PerformClick();
+					Assert.False(ok.Enabled);
+					wert.Text = "50";
+					berechnen.PerformClick();
+					wert.Text = "10";
+					Assert.False(ok.Enabled);
+					berechnen.PerformClick();
+					Dialoge.control<RadioButton>(f, "rb_artikel_alle").Checked = true;
+					Assert.False(ok.Enabled);
+					berechnen.PerformClick();
+					ok.PerformClick();
 				};
 				menue(form, "Artikel", "Preisänderung");
+				Assert.Equal(new[] { "Preisänderung 10 %" }, gelesen("A").historieListe.historieListe.Cast<DatArtikelHistorieEintrag>().Select(e => e.aktion));
 				Assert.Equal(11.00M, gelesen("A").preis);
 				Assert.Equal(22.00M, gelesen("B").preis);
 				Assert.True(gelesen("B").mustWebChange);

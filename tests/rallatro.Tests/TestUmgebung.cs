@@ -44,10 +44,10 @@ namespace RallaTro.Tests
 			konfig.bildPath = pfad + "images";
 		}
 
-		public string bildDatei(string name, Color farbe)
+		public string bildDatei(string name, Color farbe, int breite = 40, int hoehe = 30)
 		{
 			string datei = pfad + name;
-			using (Bitmap bmp = new Bitmap(40, 30))
+			using (Bitmap bmp = new Bitmap(breite, hoehe))
 			{
 				using (Graphics g = Graphics.FromImage(bmp))
 				{

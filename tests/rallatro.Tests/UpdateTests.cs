@@ -9,25 +9,32 @@ namespace RallaTro.Tests
 	public class UpdateTests
 	{
 		[Fact]
-		public void GleicheVersionMeldetKeineNeuereUndStartetNichts()
+		public void GleicheVersionMeldetKeineNeuereUndStartetNichts_EineMitZweistelligerNummerIstNeuer()
 		{
 			string version = System.Diagnostics.FileVersionInfo.GetVersionInfo(typeof(UpdateTests).Assembly.Location).ProductVersion;
-			using (new Portal("--ProgrammVersion=" + version))
 			using (TestUmgebung umg = new TestUmgebung())
 			{
-				umg.imProgrammordner("UpdateTests.gleicheVersion");
+				using (new Portal("--ProgrammVersion=" + version))
+				{
+					umg.imProgrammordner("UpdateTests.versionPruefen", "keine");
+				}
+				using (new Portal("--ProgrammVersion=10.0.0.0"))
+				{
+					umg.imProgrammordner("UpdateTests.versionPruefen", "eine");
+				}
 			}
 		}
 
-		// im Programmordner
-		public static void gleicheVersion(string[] args)
+		// im Programmordner: Programm -> Aktualisieren, die Frage nach dem Update wird verneint; args[0]: "keine" oder "eine" neue Version
+		public static void versionPruefen(string[] args)
 		{
 			HauptfensterTests.daten(true);
 			using (Dialoge dialoge = new Dialoge())
 			{
+				dialoge.antwort = DialogResult.No;
 				mainForm form = HauptfensterTests.starten(dialoge);
 				HauptfensterTests.menue(form, "Programm", "Aktualisieren");
-				Assert.Equal(new[] { "Es liegt keine neuere Programmversion vor." }, dialoge.meldungen);
+				Assert.StartsWith("Es liegt " + args[0] + " ", dialoge.meldungen.Single());
 			}
 		}
 

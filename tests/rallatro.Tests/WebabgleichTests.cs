@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -36,6 +38,28 @@ namespace RallaTro.Tests
 			using (TestUmgebung umg = new TestUmgebung())
 			{
 				umg.imProgrammordner("WebabgleichTests.falschesPasswort");
+			}
+		}
+
+		[Fact]
+		public void PreiseGehenDeutschZumPortal_BilderWerdenAufHoechstens640x480Verkleinert()
+		{
+			using (TestUmgebung umg = new TestUmgebung())
+			{
+				DatArtikel artikel = umg.neuerArtikel("W-2", "Tisch", 12.50M, 0, 2);
+				artikel.versandKosten = 4.90M;
+				webservices.artikel webArtikel = new webservices.artikel();
+				DatArtikel geholt = new DatArtikel(umg.konfig);
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+				artikel.fillToWebArtikel(ref webArtikel);
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				geholt.fillFromWebArtikel(webArtikel);
+				Assert.Equal(12.50M, geholt.preis);
+				Assert.Equal(4.90M, geholt.versandKosten);
+
+				Image bild = new Bitmap(1000, 900);
+				Image verkleinert = new webAbgleichTodo(umg.konfig).resizeWebImageToMaxSize(ref bild);
+				Assert.Equal(new Size(533, 480), verkleinert.Size);
 			}
 		}
 

@@ -1146,6 +1146,8 @@ namespace RallaTro
 			{
 				this.setUserError("Fehler beim Laden des Hauptformulars.");
 				this.addInternErrorText(ex.Message);
+				MessageBox.Show(this, getUserErrorText() + "\r\n" + getInternErrorText(), 
+					Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
@@ -1613,7 +1615,7 @@ namespace RallaTro
 							MessageBox.Show(this, "Fehler beim Speichern des neuen Artikels.\r\n" + duplikatArtObj.getUserErrorText() + "\r\n" + duplikatArtObj.getInternErrorText(), 
 								Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
-						origArtObj.bildListe.free(true);
+						duplikatArtObj.bildListe.free(true);
 					}
 					else
 					{
@@ -1854,6 +1856,7 @@ namespace RallaTro
 				{
 					artikelAnzeigeAktualisieren();
 				}
+				form.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -2140,7 +2143,7 @@ namespace RallaTro
 				}
 				else
 				{
-					if (result.pVersion.CompareTo(Application.ProductVersion) > 0)
+					if (new Version(result.pVersion).CompareTo(new Version(Application.ProductVersion)) > 0)
 					{
 						
 						string message = "";

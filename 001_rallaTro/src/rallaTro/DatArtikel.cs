@@ -111,7 +111,8 @@ namespace RallaTro
             webArtikel.kategorieId = kategorieId;
             webArtikel.lagerNr = lagerNr.Replace("'", "''");
             webArtikel.mwst = mwst;
-            webArtikel.preis = String.Format("{0:F2}", preis);
+            // Preise deutsch, wie fillFromWebArtikel sie liest
+            webArtikel.preis = String.Format(new CultureInfo("de-DE"), "{0:F2}", preis);
             webArtikel.schlagworte = schlagworte.Replace("'", "''");
             webArtikel.status = status;
             webArtikel.userFeld1Inhalt = userFeld1Inhalt.Replace("'", "''");
@@ -121,7 +122,7 @@ namespace RallaTro
             webArtikel.userFeld3Inhalt = userFeld3Inhalt.Replace("'", "''");
             webArtikel.userFeld3Name = userFeld3Name.Replace("'", "''");
             webArtikel.userTop = Convert.ToInt32(userTop);
-            webArtikel.versandKosten = String.Format("{0:F2}", versandKosten);
+            webArtikel.versandKosten = String.Format(new CultureInfo("de-DE"), "{0:F2}", versandKosten);
             webArtikel.versandZusatz = versandZusatz.Replace("'", "''");
             webArtikel.zahlungZusatz = zahlungZusatz.Replace("'", "''");
             webArtikel.zustand = zustand.Replace("'", "''");

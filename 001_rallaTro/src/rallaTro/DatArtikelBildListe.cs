@@ -206,6 +206,10 @@ namespace RallaTro
 				{
 					oleDbRbReader.Close();
 				}
+				if (oleDbConn != null)
+				{
+					oleDbConn.Close();
+				}
 				oleDbCmd = null;
 			}		
 
@@ -276,6 +280,10 @@ namespace RallaTro
                 if (oleDbRbReader != null)
                 {
                     oleDbRbReader.Close();
+                }
+                if (oleDbConn != null)
+                {
+                    oleDbConn.Close();
                 }
                 oleDbCmd = null;
             }
@@ -403,6 +411,10 @@ namespace RallaTro
                 if (oleDbRbReader != null)
                 {
                     oleDbRbReader.Close();
+                }
+                if (oleDbConn != null)
+                {
+                    oleDbConn.Close();
                 }
                 oleDbCmd = null;
             }
@@ -746,6 +758,10 @@ namespace RallaTro
             }
             finally
             {
+                if (oleDbConn != null)
+                {
+                    oleDbConn.Close();
+                }
                 oleDbCmd = null;
             }
 

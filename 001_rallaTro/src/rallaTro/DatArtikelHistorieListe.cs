@@ -118,6 +118,7 @@ namespace RallaTro
 				{
 					eintragObj = (DatArtikelHistorieEintrag)historieListe[i];
 					eintragObj.artikelId = artikelId;
+					sqlStr = "";
 					if (eintragObj.getIsNew() && ! eintragObj.getIsDeleted())
 					{
 						// einfügen des Datensatzes 
@@ -155,7 +156,7 @@ namespace RallaTro
 						oleDbCmd.ExecuteNonQuery();
 
 						// Wenn ein neuer Satz angelegt wurde, die Id (identity) aus der DB holen
-						if (getIsNew() && !getIsDeleted())
+						if (eintragObj.getIsNew() && !eintragObj.getIsDeleted())
 						{
 							oleDbCmd = null;
 							sqlStr = "SELECT @@Identity";
@@ -201,6 +202,7 @@ namespace RallaTro
 				eintragObj.zeitPunkt = DateTime.Now;
 				eintragObj.aktion = aktion;
 				this.historieListe.Add(eintragObj);
+				rc = true;
 			}
 			catch(Exception ex) 
 			{

@@ -580,7 +580,7 @@ namespace RallaTro
                     tmpAfterHeight = 640;
                     tmpAfterWidth = (decimal)tmpBeforeWidth / (decimal)tmpBeforeHeight * tmpAfterHeight;
                 }
-                else if (tmpBeforeWidth > 480)
+                if (tmpAfterWidth > 480)
                 {
                     // Breite 480 Pixel maximal
                     tmpAfterWidth = 480;
@@ -596,7 +596,7 @@ namespace RallaTro
                     tmpAfterWidth = 640;
                     tmpAfterHeight = (decimal)tmpBeforeHeight / (decimal)tmpBeforeWidth * tmpAfterWidth;
                 }
-                else if (tmpBeforeHeight > 480)
+                if (tmpAfterHeight > 480)
                 {
                     // Höhe 480 Pixel maximal
                     tmpAfterHeight = 480;

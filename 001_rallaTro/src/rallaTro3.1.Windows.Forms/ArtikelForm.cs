@@ -1188,16 +1188,18 @@ namespace RallaTro
 				}
 				orgSelKategorieSelNode = kategorieTreeView.SelectedNode;
 			}
-			isKategorieChangeEnable = false;
+			isKategorieChangeEnable = isNew;
 
 			// Artikeldaten eintragen
 			artikelDatenChanged			 = false;
 			tb_lagernummer.Text         = artikelObj.lagerNr;
 			tb_bezeichnung.Text         = artikelObj.bezeichnung;
 			tb_beschreibung.Text        = artikelObj.beschreibung;
-			tb_preis.Text               = String.Format( "{0:F2}", artikelObj.preis );
+			// Preise deutsch, wie bt_speichern_Click sie liest
+			System.Globalization.CultureInfo ci = new System.Globalization.CultureInfo( "de-DE" );
+			tb_preis.Text               = String.Format( ci, "{0:F2}", artikelObj.preis );
 			tb_mwst.Text                = artikelObj.mwst.ToString();
-			tb_versandkosten.Text       = String.Format( "{0:F2}", artikelObj.versandKosten );
+			tb_versandkosten.Text       = String.Format( ci, "{0:F2}", artikelObj.versandKosten );
 			tb_anzahl.Text              = artikelObj.bestandMenge.ToString();
 			cb_topArtikel.Checked       = artikelObj.userTop;
 			tb_zustand.Text             = artikelObj.zustand;
@@ -1223,7 +1225,7 @@ namespace RallaTro
 				tb_versandbedingungen.Enabled = false;
 			}
 			tb_gekauftBei.Text          = artikelObj.gekauftBei;
-			tb_gekauftPreis.Text        = artikelObj.gekauftPreis.ToString();
+			tb_gekauftPreis.Text        = artikelObj.gekauftPreis.ToString( ci );
 			tb_inKommission.Text        = artikelObj.inKommission;
 			if ( artikelObj.userFeld1Inhalt.Length > 0 ) 
 			{
@@ -1468,6 +1470,10 @@ namespace RallaTro
 			}
 			catch ( Exception ioe )
 			{
+				if ( dlg != null )
+				{
+					dlg.Dispose();
+				}
 				logError("Fehler beim Laden des Bilddialoges\r\n" + ioe.Message );
 				MessageBox.Show("Fehler beim Laden des Bilddialoges\r\n" + ioe.Message,Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);			
 			}
@@ -1598,37 +1604,6 @@ namespace RallaTro
 			try
 			{
 				localFormat = ci.NumberFormat;
-				if ( isNew ) 
-				{
-					artikelObj.historieListe.addEintrag("Artikel angelegt");
-				}
-				else
-				{
-					if ( artikelBildListeChanged )
-					{
-						artikelObj.bildListe.setModify( true );
-						artikelObj.historieListe.addEintrag("Artikelbild(er) geändert");
-						artikelObj.bildListe.sortBilder();
-					}
-					if ( artikelBildReihenfolgeChanged ) 
-					{
-						if ( artikelObj.webId > 0 )
-						{
-							artikelObj.mustWebChange = true;
-						}
-						artikelObj.setModify( true );
-						artikelObj.historieListe.addEintrag("Bildreihenfolge geändert");
-					}
-					if ( artikelDatenChanged ) 
-					{
-						if (artikelObj.webId > 0 )
-						{
-							artikelObj.mustWebChange = true;
-						}
-						artikelObj.setModify( true );
-						artikelObj.historieListe.addEintrag("Artikel geändert");
-					}
-				}
 				if ( artikelDatenChanged )
 				{
 					tabIdx = 0;
@@ -1794,6 +1769,38 @@ namespace RallaTro
 					}			
 
 				} 
+				// erst nach der Pruefung: ein abgelehnter Versuch hinterlaesst keine Historie
+				if ( isNew ) 
+				{
+					artikelObj.historieListe.addEintrag("Artikel angelegt");
+				}
+				else
+				{
+					if ( artikelBildListeChanged )
+					{
+						artikelObj.bildListe.setModify( true );
+						artikelObj.historieListe.addEintrag("Artikelbild(er) geändert");
+						artikelObj.bildListe.sortBilder();
+					}
+					if ( artikelBildReihenfolgeChanged ) 
+					{
+						if ( artikelObj.webId > 0 )
+						{
+							artikelObj.mustWebChange = true;
+						}
+						artikelObj.setModify( true );
+						artikelObj.historieListe.addEintrag("Bildreihenfolge geändert");
+					}
+					if ( artikelDatenChanged ) 
+					{
+						if (artikelObj.webId > 0 )
+						{
+							artikelObj.mustWebChange = true;
+						}
+						artikelObj.setModify( true );
+						artikelObj.historieListe.addEintrag("Artikel geändert");
+					}
+				}
 				this.DialogResult = DialogResult.OK;
 				this.Close();			
 			}
@@ -2046,13 +2053,19 @@ namespace RallaTro
 		private void imageListView_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			DatArtikelBild  bildObj = null;
+			Image           altesBild = null;
 			
 			try
 			{
 				if ( imageListView.SelectedItems.Count > 0 ) 
 				{
 					bildObj = ((DatArtikelBild)imageListView.SelectedItems[0].Tag);
+					altesBild = imageBox.Image;
 					imageBox.Image = (Image)bildObj.image.Clone();
+					if ( altesBild != null )
+					{
+						altesBild.Dispose();
+					}
 					sysMainObj.passImageToBox( imageBox );
 					if ( canBildListeChange ) 
 					{						

@@ -55,6 +55,10 @@ namespace RallaTro
 				{
 					components.Dispose();
 				}
+				boldFont.Dispose();
+				normalFontEinzel.Dispose();
+				normalFontListe.Dispose();
+				smallFont.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -229,8 +233,9 @@ namespace RallaTro
 		{
 			if (druckVorbereiten())
 			{
-				// jede Aktion mit einer eigenen Steuerung: was die andere hinterliess, stoert nicht
-				printDocument1.PrintController = new PreviewPrintController();
+				// jede Aktion mit einer eigenen Steuerung: was die andere hinterliess, stoert nicht;
+				// die Vorschau setzt ihre eigene ein, und ihr Druckknopf druckt mit dieser auf den Drucker
+				printDocument1.PrintController = new StandardPrintController();
 				printPreviewDialog1.ShowDialog(this);
 				druckAufraeumen();
 			}
@@ -310,7 +315,8 @@ namespace RallaTro
 			// Mono zeichnet Text in Rechtecken nicht auf den Drucker: die Seite geht als Bild (200 dpi) hinaus
 			using (Bitmap seite = new Bitmap(e.PageBounds.Width * 2, e.PageBounds.Height * 2))
 			{
-				seite.SetResolution(200, 200);
+				// Schriften in Punkt auf 1/100 Zoll wie auf dem Drucker: die doppelte Aufloesung gibt ScaleTransform
+				seite.SetResolution(100, 100);
 				using (Graphics g = Graphics.FromImage(seite))
 				{
 					g.Clear(Color.White);

@@ -128,6 +128,7 @@ namespace RallaTro
                 {
                     case true:
                         //Listendruck
+                        zusatz = "";
                         #region Zusatz
                         if (artikel.zahlungZusatz.Length > 0)
                         {
@@ -174,7 +175,7 @@ namespace RallaTro
                             strFormat.Trimming = StringTrimming.Word;
                             strTemp = beschreibungZustand;
                             beschreibungZustand1 = "";
-                            strTemp.Trim();
+                            strTemp = strTemp.Trim();
                             beschreibungZustandRect = new RectangleF(
                                 (margin.Left + bildRect1.Width + 2),
                                 (aktPosY + retVal),
@@ -229,7 +230,6 @@ namespace RallaTro
                             retVal = retVal + (int)beschreibungZustandRect.Height + 2;
                         }
                         //User-Felder eintragen
-                        zusatz = "";
                         if (artikel.userFeld1Name.Length > 0)
                             zusatz = zusatz + artikel.userFeld1Name + ": " + artikel.userFeld1Inhalt;
                         else
@@ -436,13 +436,13 @@ namespace RallaTro
                             {
                                 bildRect1 = new RectangleF(
                                     margin.Left, (aktPosY + retVal),
-                                    bild1.image.Height, margin.Width / 2);
+                                    margin.Width / 2, margin.Height / 2);
                             }
                             else
                             {
                                 bildRect1 = new RectangleF(
                                     margin.Left, (aktPosY + retVal),
-                                    margin.Height / 2, bild1.image.Width);
+                                    margin.Width / 2, margin.Height / 2);
                             }
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             bildRect1.Height = image.Height;
@@ -457,13 +457,13 @@ namespace RallaTro
                                 {
                                     bildRect2 = new RectangleF(
                                         (margin.Left + bildRect1.Width + 5f), (aktPosY + retVal),
-                                        (margin.Bottom - aktPosY - retVal - 20), margin.Width / 2);
+                                        margin.Width / 2, margin.Height / 2);
                                 }
                                 else
                                 {
                                     bildRect2 = new RectangleF(
                                         (margin.Left + bildRect1.Width + 5f), (aktPosY + retVal),
-                                        margin.Width / 2, (margin.Bottom - aktPosY - retVal - 20));
+                                        margin.Width / 2, margin.Height / 2);
                                 }
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 bildRect2.Height = image.Height;
@@ -618,7 +618,7 @@ namespace RallaTro
                         g.DrawString(artikel.bezeichnung, boldFont, Brushes.Black, bezeichnungRect, strFormat);
                         retVal = retVal + (int)bezeichnungRect.Height;
                         //2 Beschreibung
-                        g.DrawString(beschreibungZustand, normalFontListe,
+                        g.DrawString(beschreibungZustand, normalFontEinzel,
                             Brushes.Black, beschreibungZustandRect, strFormat);
                         retVal = retVal + (int)beschreibungZustandRect.Height;
                         //3 User
@@ -1275,7 +1275,7 @@ namespace RallaTro
                             {
                                 //Bild ohne Beschränkung druckbar
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                                bildRect1.Y = margin.Top + retVal;
+                                bildRect1.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect1);
                                 g.DrawImage(image, bildRect1);
                                 image = null;
@@ -1284,7 +1284,7 @@ namespace RallaTro
                                 if (artikel.bildListe.bildListe.Count > 1)
                                 {
                                     bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                    bildRect2.Y = margin.Top + retVal;
+                                    bildRect2.Y = aktPosY + retVal;
                                     image = passImageToRect(ref bild1.image, ref bildRect2);
                                     g.DrawImage(image, bildRect2);
                                     image = null;
@@ -1543,7 +1543,7 @@ namespace RallaTro
                                 {
                                     //Bild ohne Beschränkung druckbar
                                     bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                                    bildRect1.Y = margin.Top + retVal;
+                                    bildRect1.Y = aktPosY + retVal;
                                     image = passImageToRect(ref bild1.image, ref bildRect1);
                                     g.DrawImage(image, bildRect1);
                                     image = null;
@@ -1552,7 +1552,7 @@ namespace RallaTro
                                     if (artikel.bildListe.bildListe.Count > 1)
                                     {
                                         bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                        bildRect2.Y = margin.Top + retVal;
+                                        bildRect2.Y = aktPosY + retVal;
                                         image = passImageToRect(ref bild1.image, ref bildRect2);
                                         g.DrawImage(image, bildRect2);
                                         image = null;
@@ -1643,7 +1643,6 @@ namespace RallaTro
                         g.DrawString(temp1, normalFontEinzel,
                             Brushes.Black, rect1, strFormat);
 
-                        retVal += tempNr + 2;
                         restLagerNrPreis = "";
                     }
                     else
@@ -1738,7 +1737,7 @@ namespace RallaTro
                         {
                             //Bild ohne Beschränkung druckbar
                             bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                            bildRect1.Y = margin.Top + retVal;
+                            bildRect1.Y = aktPosY + retVal;
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             g.DrawImage(image, bildRect1);
                             image = null;
@@ -1747,7 +1746,7 @@ namespace RallaTro
                             if (artikel.bildListe.bildListe.Count > 1)
                             {
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                bildRect2.Y = margin.Top + retVal;
+                                bildRect2.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 g.DrawImage(image, bildRect2);
                                 image = null;
@@ -1895,7 +1894,7 @@ namespace RallaTro
                         {
                             //Bild ohne Beschränkung druckbar
                             bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                            bildRect1.Y = margin.Top + retVal;
+                            bildRect1.Y = aktPosY + retVal;
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             g.DrawImage(image, bildRect1);
                             image = null;
@@ -1904,7 +1903,7 @@ namespace RallaTro
                             if (artikel.bildListe.bildListe.Count > 1)
                             {
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                bildRect2.Y = margin.Top + retVal;
+                                bildRect2.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 g.DrawImage(image, bildRect2);
                                 image = null;
@@ -2006,7 +2005,7 @@ namespace RallaTro
                         {
                             //Bild ohne Beschränkung druckbar
                             bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                            bildRect1.Y = margin.Top + retVal;
+                            bildRect1.Y = aktPosY + retVal;
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             g.DrawImage(image, bildRect1);
                             image = null;
@@ -2015,7 +2014,7 @@ namespace RallaTro
                             if (artikel.bildListe.bildListe.Count > 1)
                             {
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                bildRect2.Y = margin.Top + retVal;
+                                bildRect2.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 g.DrawImage(image, bildRect2);
                                 image = null;
@@ -2085,7 +2084,7 @@ namespace RallaTro
                         {
                             //Bild ohne Beschränkung druckbar
                             bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                            bildRect1.Y = margin.Top + retVal;
+                            bildRect1.Y = aktPosY + retVal;
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             g.DrawImage(image, bildRect1);
                             image = null;
@@ -2094,7 +2093,7 @@ namespace RallaTro
                             if (artikel.bildListe.bildListe.Count > 1)
                             {
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                bildRect2.Y = margin.Top + retVal;
+                                bildRect2.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 g.DrawImage(image, bildRect2);
                                 image = null;
@@ -2135,7 +2134,7 @@ namespace RallaTro
                         {
                             //Bild ohne Beschränkung druckbar
                             bild1 = (DatArtikelBild)artikel.bildListe.bildListe[0];
-                            bildRect1.Y = margin.Top + retVal;
+                            bildRect1.Y = aktPosY + retVal;
                             image = passImageToRect(ref bild1.image, ref bildRect1);
                             g.DrawImage(image, bildRect1);
                             image = null;
@@ -2144,7 +2143,7 @@ namespace RallaTro
                             if (artikel.bildListe.bildListe.Count > 1)
                             {
                                 bild1 = (DatArtikelBild)artikel.bildListe.bildListe[1];
-                                bildRect2.Y = margin.Top + retVal;
+                                bildRect2.Y = aktPosY + retVal;
                                 image = passImageToRect(ref bild1.image, ref bildRect2);
                                 g.DrawImage(image, bildRect2);
                                 image = null;

@@ -379,7 +379,7 @@ namespace RallaTro
 		}
 		
 		
-		private void berechnungAnzeige()
+		private bool berechnungAnzeige()
 		{
 		    artikelPreis                 artikelPreisObj = null;
 			System.Windows.Forms.ListViewItem listItem   = null;
@@ -400,7 +400,7 @@ namespace RallaTro
 				{
 					System.Windows.Forms.MessageBox.Show(this, "Fehlerhafter Wert.\r\n" + ex.Message, System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 					tb_preisChangeWert.Focus();
-					return;
+					return false;
 				}
 				
 				for(i=0;i<artikelVorschauListView.Items.Count;i++)
@@ -412,32 +412,32 @@ namespace RallaTro
 				    if(rb_art_prozentual.Checked)
 				    {
 				        if(rb_rundung_keine.Checked)
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 2);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 2, MidpointRounding.AwayFromZero);
 				        else if(rb_rundung_10cent.Checked)
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 1);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 1, MidpointRounding.AwayFromZero);
 				        else
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 0);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + Decimal.Divide(artikelPreisObj.artikelObj.preis, 100) * dChange, 0, MidpointRounding.AwayFromZero);
 				    }
 				    else
 				    {
 				        if(rb_rundung_keine.Checked)
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 2);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 2, MidpointRounding.AwayFromZero);
 				        else if(rb_rundung_10cent.Checked)
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 1);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 1, MidpointRounding.AwayFromZero);
 				        else
-					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 0);
+					        artikelPreisObj.newPreis         = decimal.Round(artikelPreisObj.artikelObj.preis + dChange, 0, MidpointRounding.AwayFromZero);
 				    }
 
 				    listItem.SubItems[3].Text               = String.Format("{0:F2}",artikelPreisObj.newPreis);
 				}
-
+				return true;
 			}			
 			catch (Exception ex)
 			{
 				logError("Fehler beim Berechnen der Preise.\r\n" + ex.Message);
 				System.Windows.Forms.MessageBox.Show(this, "Fehler beim Berechnen der Preise.\r\n" + ex.Message, System.Windows.Forms.Application.ProductName, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 			}
-			
+			return false;
 		}
 		
 		
@@ -562,6 +562,8 @@ namespace RallaTro
 		private void rb_artikel_alle_CheckedChanged(object sender, System.EventArgs e)
 		{
 		    fillArtikelListe();
+			bt_berechnen.Enabled                         = true;
+			bt_ok.Enabled                                = false;
 		}
 		
 		//
@@ -570,6 +572,8 @@ namespace RallaTro
 		private void rb_artikel_selektierte_CheckedChanged(object sender, System.EventArgs e)
 		{
 		    fillArtikelListe();
+			bt_berechnen.Enabled                         = true;
+			bt_ok.Enabled                                = false;
 		}
 
 		//
@@ -579,6 +583,7 @@ namespace RallaTro
 		{
 			lb_einheit.Text                              = "EUR";
 			bt_berechnen.Enabled                         = true;
+			bt_ok.Enabled                                = false;
 		}
 		
 		//
@@ -588,6 +593,7 @@ namespace RallaTro
 		{
 			lb_einheit.Text                              = "%";
 			bt_berechnen.Enabled                         = true;
+			bt_ok.Enabled                                = false;
 		}
 		
 		//
@@ -620,6 +626,7 @@ namespace RallaTro
 		private void tb_preisChangeWert_TextChanged(object sender, System.EventArgs e)
 		{
 			bt_berechnen.Enabled                         = true;
+			bt_ok.Enabled                                = false;
 		}
 		
 		//
@@ -627,9 +634,8 @@ namespace RallaTro
 		//
 		private void rb_berechnen_Click(object sender, System.EventArgs e)
 		{
-			berechnungAnzeige();
+			bt_ok.Enabled                                = berechnungAnzeige();
 			bt_berechnen.Enabled                         = false;
-			bt_ok.Enabled                                = true;
 		}
 		
 		//

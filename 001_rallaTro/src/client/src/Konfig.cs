@@ -108,19 +108,19 @@ namespace RallaTro
 						{
 							if (aktNode.Name == "W")
 							{
-								this.werbeText = aktNode.InnerXml;
+								this.werbeText = aktNode.InnerText;
 							}
 							if (aktNode.Name == "DBConnectString")
 							{
-								this.dbConnectString = aktNode.InnerXml;
+								this.dbConnectString = aktNode.InnerText;
 							}
 							if (aktNode.Name == "WebServiceUrl")
 							{
-								this.webServiceUrl = aktNode.InnerXml;
+								this.webServiceUrl = aktNode.InnerText;
 							}
 							if (aktNode.Name == "BildPath")
 							{
-								this.bildPath = aktNode.InnerXml;
+								this.bildPath = aktNode.InnerText;
 							}
 							if (aktNode.Name == "DefaultMWST")
 							{
@@ -136,11 +136,11 @@ namespace RallaTro
 							}
 							if (aktNode.Name == "u1")
 							{
-								this.userName = aktNode.InnerXml;
+								this.userName = aktNode.InnerText;
 							}
 							if (aktNode.Name == "u2")
 							{
-								this.userKw = aktNode.InnerXml;
+								this.userKw = aktNode.InnerText;
 							}
 
 							aktNode = aktNode.NextSibling;
@@ -189,15 +189,15 @@ namespace RallaTro
 				objNode = doc.AppendChild(elem);
 
 				elem = doc.CreateElement("W");
-				elem.InnerXml = this.werbeText;
+				elem.InnerText = this.werbeText;
 				objNode.AppendChild(elem);
 
 				elem = doc.CreateElement("DBConnectString");
-				elem.InnerXml = this.dbConnectString;
+				elem.InnerText = this.dbConnectString;
 				objNode.AppendChild(elem);
 
 				elem = doc.CreateElement("WebServiceUrl");
-				elem.InnerXml = this.webServiceUrl;
+				elem.InnerText = this.webServiceUrl;
 				objNode.AppendChild(elem);
 
 				elem = doc.CreateElement("DefaultMWST");
@@ -213,11 +213,11 @@ namespace RallaTro
 				objNode.AppendChild(elem);
 
 				elem = doc.CreateElement("u1");
-				elem.InnerXml = this.userName;
+				elem.InnerText = this.userName;
 				objNode.AppendChild(elem);
 
 				elem = doc.CreateElement("u2");
-				elem.InnerXml = this.userKw;
+				elem.InnerText = this.userKw;
 				objNode.AppendChild(elem);
 
 				doc.Save(file);

@@ -145,6 +145,10 @@ namespace RallaTro
                 {
                     this.isStammdatenKomplett = true;
                 }
+                else
+                {
+                    this.isStammdatenKomplett = false;
+                }
 
                 return true;
             }
@@ -337,7 +341,9 @@ namespace RallaTro
 
             // Aktuelles Bild skalieren
             Image akImage = new Bitmap(imageBox.Image, aSize);
+            Image altImage = imageBox.Image;
             imageBox.Image = akImage;
+            altImage.Dispose();
         }
 
         public Image passImageToRect(ref Image image, ref RectangleF rect) {

@@ -107,6 +107,10 @@ namespace RallaTro
 			{
 				setUserError("Fehler beim Erstellen der Datensicherung.");
 				addInternErrorText(ex.Message);
+				if (zw != null)
+				{
+					zw.Close();
+				}
 			}
 			return ok;
 		}
@@ -137,6 +141,10 @@ namespace RallaTro
 			}
 			catch (System.Exception ex)
 			{
+				if (fStream != null)
+				{
+					fStream.Close();
+				}
 				entry = null;
 				setUserError("Fehler beim Hinzufügen der Datei '" + fileName +  "' zur Datensicherung.");
 				addInternErrorText(ex.Message);

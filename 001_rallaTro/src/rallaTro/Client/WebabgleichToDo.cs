@@ -341,9 +341,11 @@ namespace RallaTro
 					lvItem.Selected = false;
 				}
 			}
-			catch (System.Exception)
+			catch (System.Exception ex)
 			{
 				this.canClose = true;
+				logError("Fehler beim Webabgleich.\r\n" + ex.Message);
+				MessageBox.Show(this, "Fehler beim Webabgleich.\r\n" + ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			finally 
 			{

@@ -270,17 +270,19 @@ namespace RallaTro
 			{
 				if (rb_web.Checked)
 				{
-					WebClient wClient = new WebClient();
-					wClient.DownloadFile(tb_webUrl.Text.Trim(), datei);
-					wClient.Dispose();
+					using (WebClient wClient = new WebClient())
+					{
+						wClient.DownloadFile(tb_webUrl.Text.Trim(), datei);
+					}
 				}
 				else
 				{
 					File.Copy(tb_datei.Text.Trim(), datei, true);
 				}
 				using (FileStream stream = new FileStream(datei, FileMode.Open, FileAccess.Read))
+				using (Image geladen = Image.FromStream(stream))
 				{
-					bild = new Bitmap(Image.FromStream(stream));
+					bild = new Bitmap(geladen);
 				}
 			}
 			catch (Exception ex)
