@@ -95,8 +95,23 @@ namespace RallaTro.Tests
 			return seite;
 		}
 
+		// ein Einzelartikel, dessen Zusatztext nicht mehr auf die Seite passt: die Hoehe, die sein Rest auf der naechsten belegt
+		private static int restHoehe(DatArtikel artikel, Konfig konfig)
+		{
+			using (Bitmap seite = new Bitmap(850, 1100))
+			using (Graphics g = Graphics.FromImage(seite))
+			{
+				Druck_Artikel druck = new Druck_Artikel(artikel, konfig);
+				druck.boldFont = druck.normalFontEinzel = druck.normalFontListe = druck.smallFont = new Font("Arial", 10F);
+				Rectangle rand = new Rectangle(100, 100, 650, 900);
+				druck.calc(false, true, g, rand, 860);
+				druck.printArtikelForEinzel(g, rand, 860, 0);
+				return druck.printArtikelRestForEinzel(g, rand, 100, 20);
+			}
+		}
+
 		[Fact]
-		public void ListeZeigtErgaenzendeBedingungen_EinzelseiteSetztDasBildUnterDenTextInDieLinkeHaelfte()
+		public void ListeZeigtErgaenzendeBedingungen_EinzelseiteSetztDasBildUnterDenTextInDieLinkeHaelfte_RestOhneLuecke()
 		{
 			DatArtikel artikel = umg.neuerArtikel("D-1", "Truhe", 90M, 0, 1);
 			artikel.beschreibung = "Truhe aus Kiefer";
@@ -125,6 +140,13 @@ namespace RallaTro.Tests
 				Assert.InRange(oben, 300, 1000);
 				Assert.InRange(rechts, 101, 100 + 650 / 2);
 			}
+
+			// eine Zeile Zusatztext mehr macht den Rest eine Zeile hoeher, nicht zwei
+			artikel.bildListe.bildListe.Clear();
+			artikel.userFeld1Inhalt = "Kiefer";
+			int eineZeile = restHoehe(artikel, umg.konfig);
+			artikel.userFeld1Inhalt = string.Concat(Enumerable.Repeat("Kiefer, gewachst, ", 8));
+			Assert.InRange(restHoehe(artikel, umg.konfig) - eineZeile, 1, 20);
 		}
 
 		[Fact]
