@@ -76,20 +76,28 @@ namespace RallaTro.Tests
 			}
 		}
 
-		// ein Artikel, wie die Listenausgabe ihn auf eine Seite zeichnet, die unter dem Kopf beginnt
+		// der Druck eines Artikels, wie die Listenausgabe ihn anlegt (hier eine Schrift fuer alles), auf einem Seitenrand
+		private static Rectangle rand = new Rectangle(100, 100, 650, 900);
+
+		private static Druck_Artikel druck(DatArtikel artikel, Konfig konfig)
+		{
+			Druck_Artikel druck = new Druck_Artikel(artikel, konfig);
+			druck.boldFont = druck.normalFontEinzel = druck.normalFontListe = druck.smallFont = new Font("Arial", 10F);
+			return druck;
+		}
+
+		// ein Artikel auf einer Seite, die unter dem Kopf beginnt
 		private static Bitmap gedruckt(DatArtikel artikel, Konfig konfig, bool listenDruck, out int hoehe)
 		{
 			Bitmap seite = new Bitmap(850, 1100);
 			using (Graphics g = Graphics.FromImage(seite))
 			{
 				g.Clear(Color.White);
-				Druck_Artikel druck = new Druck_Artikel(artikel, konfig);
-				druck.boldFont = druck.normalFontEinzel = druck.normalFontListe = druck.smallFont = new Font("Arial", 10F);
-				Rectangle rand = new Rectangle(100, 100, 650, 900);
-				hoehe = druck.calc(listenDruck, true, g, rand, 300);
+				Druck_Artikel einer = druck(artikel, konfig);
+				hoehe = einer.calc(listenDruck, true, g, rand, 300);
 				if (!listenDruck)
 				{
-					druck.printArtikelForEinzel(g, rand, 300, 20);
+					einer.printArtikelForEinzel(g, rand, 300, 20);
 				}
 			}
 			return seite;
@@ -101,12 +109,10 @@ namespace RallaTro.Tests
 			using (Bitmap seite = new Bitmap(850, 1100))
 			using (Graphics g = Graphics.FromImage(seite))
 			{
-				Druck_Artikel druck = new Druck_Artikel(artikel, konfig);
-				druck.boldFont = druck.normalFontEinzel = druck.normalFontListe = druck.smallFont = new Font("Arial", 10F);
-				Rectangle rand = new Rectangle(100, 100, 650, 900);
-				druck.calc(false, true, g, rand, 860);
-				druck.printArtikelForEinzel(g, rand, 860, 0);
-				return druck.printArtikelRestForEinzel(g, rand, 100, 20);
+				Druck_Artikel einer = druck(artikel, konfig);
+				einer.calc(false, true, g, rand, 860);
+				einer.printArtikelForEinzel(g, rand, 860, 0);
+				return einer.printArtikelRestForEinzel(g, rand, 100, 20);
 			}
 		}
 
