@@ -121,9 +121,9 @@ namespace dravivia
 				return;
 			}
 
-			UpdaterForm au = new UpdaterForm();
-			au.updateVersion=args[0];
-			Application.Run(au);	
+			UpdaterForm updaterForm = new UpdaterForm();
+			updaterForm.updateVersion=args[0];
+			Application.Run(updaterForm);	
 		}
 
 		private void UpdaterForm_Load(object sender, System.EventArgs e)

@@ -218,11 +218,11 @@ namespace RallaTro
 
                 oleDbCmd = new System.Data.OleDb.OleDbCommand(sqlString, oleDbConn);
                 oleDbCmd.Parameters.AddWithValue("@lagerNr", lagerNr ?? "");
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                if (oleDbRbReader.Read())
+                if (oleDbReader.Read())
                 {
-                    if (artikelNr != oleDbRbReader.GetInt32(0))
+                    if (artikelNr != oleDbReader.GetInt32(0))
                     {
                         retVal = true;
                     }
@@ -236,9 +236,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {
@@ -266,14 +266,14 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new System.Data.OleDb.OleDbCommand(sqlString, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                if (oleDbRbReader.Read())
+                if (oleDbReader.Read())
                 {
-                    this.id = oleDbRbReader.GetInt32(0);
-                    if (!oleDbRbReader.IsDBNull(26))
+                    this.id = oleDbReader.GetInt32(0);
+                    if (!oleDbReader.IsDBNull(26))
                     {
-                        webStamp = oleDbRbReader.GetString(26);
+                        webStamp = oleDbReader.GetString(26);
                     }
                     retVal = true;
                 }
@@ -285,9 +285,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {
@@ -315,50 +315,50 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new System.Data.OleDb.OleDbCommand(sqlString, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                if (oleDbRbReader.Read())
+                if (oleDbReader.Read())
                 {
-                    this.id = oleDbRbReader.GetInt32(0);
-                    this.webId = oleDbRbReader.GetInt32(1);
-                    this.kategorieId = oleDbRbReader.GetInt32(2);
+                    this.id = oleDbReader.GetInt32(0);
+                    this.webId = oleDbReader.GetInt32(1);
+                    this.kategorieId = oleDbReader.GetInt32(2);
 
-                    if (!oleDbRbReader.IsDBNull(3)) this.lagerNr = oleDbRbReader.GetString(3);
-                    if (!oleDbRbReader.IsDBNull(4)) this.bezeichnung = oleDbRbReader.GetString(4);
+                    if (!oleDbReader.IsDBNull(3)) this.lagerNr = oleDbReader.GetString(3);
+                    if (!oleDbReader.IsDBNull(4)) this.bezeichnung = oleDbReader.GetString(4);
 
-                    this.preis = oleDbRbReader.GetDecimal(5);
-                    this.mwst = oleDbRbReader.GetInt32(6);
-                    this.versandKosten = oleDbRbReader.GetDecimal(7);
-                    this.bestandMenge = oleDbRbReader.GetInt32(8);
-                    this.status = oleDbRbReader.GetInt32(9);
+                    this.preis = oleDbReader.GetDecimal(5);
+                    this.mwst = oleDbReader.GetInt32(6);
+                    this.versandKosten = oleDbReader.GetDecimal(7);
+                    this.bestandMenge = oleDbReader.GetInt32(8);
+                    this.status = oleDbReader.GetInt32(9);
 
-                    if (!oleDbRbReader.IsDBNull(10)) this.beschreibung = oleDbRbReader.GetString(10);
-                    if (!oleDbRbReader.IsDBNull(11)) this.zustand = oleDbRbReader.GetString(11);
-                    if (!oleDbRbReader.IsDBNull(12)) this.schlagworte = oleDbRbReader.GetString(12);
-                    if (!oleDbRbReader.IsDBNull(13)) this.versandZusatz = oleDbRbReader.GetString(13);
-                    if (!oleDbRbReader.IsDBNull(14)) this.zahlungZusatz = oleDbRbReader.GetString(14);
+                    if (!oleDbReader.IsDBNull(10)) this.beschreibung = oleDbReader.GetString(10);
+                    if (!oleDbReader.IsDBNull(11)) this.zustand = oleDbReader.GetString(11);
+                    if (!oleDbReader.IsDBNull(12)) this.schlagworte = oleDbReader.GetString(12);
+                    if (!oleDbReader.IsDBNull(13)) this.versandZusatz = oleDbReader.GetString(13);
+                    if (!oleDbReader.IsDBNull(14)) this.zahlungZusatz = oleDbReader.GetString(14);
 
-                    this.adminTop = oleDbRbReader.GetBoolean(15);
-                    this.userTop = oleDbRbReader.GetBoolean(16);
+                    this.adminTop = oleDbReader.GetBoolean(15);
+                    this.userTop = oleDbReader.GetBoolean(16);
 
-                    if (!oleDbRbReader.IsDBNull(17)) this.userFeld1Name = oleDbRbReader.GetString(17);
-                    if (!oleDbRbReader.IsDBNull(18)) this.userFeld1Inhalt = oleDbRbReader.GetString(18);
-                    if (!oleDbRbReader.IsDBNull(19)) this.userFeld2Name = oleDbRbReader.GetString(19);
-                    if (!oleDbRbReader.IsDBNull(20)) this.userFeld2Inhalt = oleDbRbReader.GetString(20);
-                    if (!oleDbRbReader.IsDBNull(21)) this.userFeld3Name = oleDbRbReader.GetString(21);
-                    if (!oleDbRbReader.IsDBNull(22)) this.userFeld3Inhalt = oleDbRbReader.GetString(22);
-                    if (!oleDbRbReader.IsDBNull(23)) this.gekauftBei = oleDbRbReader.GetString(23);
+                    if (!oleDbReader.IsDBNull(17)) this.userFeld1Name = oleDbReader.GetString(17);
+                    if (!oleDbReader.IsDBNull(18)) this.userFeld1Inhalt = oleDbReader.GetString(18);
+                    if (!oleDbReader.IsDBNull(19)) this.userFeld2Name = oleDbReader.GetString(19);
+                    if (!oleDbReader.IsDBNull(20)) this.userFeld2Inhalt = oleDbReader.GetString(20);
+                    if (!oleDbReader.IsDBNull(21)) this.userFeld3Name = oleDbReader.GetString(21);
+                    if (!oleDbReader.IsDBNull(22)) this.userFeld3Inhalt = oleDbReader.GetString(22);
+                    if (!oleDbReader.IsDBNull(23)) this.gekauftBei = oleDbReader.GetString(23);
 
-                    this.gekauftPreis = oleDbRbReader.GetDecimal(24);
+                    this.gekauftPreis = oleDbReader.GetDecimal(24);
 
-                    if (!oleDbRbReader.IsDBNull(25)) this.inKommission = oleDbRbReader.GetString(25);
-                    if (!oleDbRbReader.IsDBNull(26)) this.webStamp = oleDbRbReader.GetString(26);
+                    if (!oleDbReader.IsDBNull(25)) this.inKommission = oleDbReader.GetString(25);
+                    if (!oleDbReader.IsDBNull(26)) this.webStamp = oleDbReader.GetString(26);
 
-                    this.mustWebChange = oleDbRbReader.GetBoolean(27);
-                    this.mustWebDelete = oleDbRbReader.GetBoolean(28);
-                    this.mustWebAdd = oleDbRbReader.GetBoolean(29);
+                    this.mustWebChange = oleDbReader.GetBoolean(27);
+                    this.mustWebDelete = oleDbReader.GetBoolean(28);
+                    this.mustWebAdd = oleDbReader.GetBoolean(29);
 
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                     
                     retVal = true;
 
@@ -391,9 +391,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {

@@ -89,27 +89,27 @@ namespace RallaTro
 			try
 			{
 				oleDbCmd = new OleDbCommand(sqlStr, openOleDbConn);
-				oleDbRbReader = oleDbCmd.ExecuteReader();
+				oleDbReader = oleDbCmd.ExecuteReader();
 
-				while(oleDbRbReader.Read()) 
+				while(oleDbReader.Read()) 
 				{
 					bildObj = new DatArtikelBild(konfigObj);
 
-					bildObj.id = oleDbRbReader.GetInt32(0);
-					bildObj.artikelId = oleDbRbReader.GetInt32(1);
-					bildObj.lfdId = oleDbRbReader.GetInt32(2);
-					bildObj.lfdNr = oleDbRbReader.GetInt32(3);
-                    if (oleDbRbReader.IsDBNull(4) == false)
+					bildObj.id = oleDbReader.GetInt32(0);
+					bildObj.artikelId = oleDbReader.GetInt32(1);
+					bildObj.lfdId = oleDbReader.GetInt32(2);
+					bildObj.lfdNr = oleDbReader.GetInt32(3);
+                    if (oleDbReader.IsDBNull(4) == false)
                     {
-                        bildObj.fileNameExt = oleDbRbReader.GetString(4);
+                        bildObj.fileNameExt = oleDbReader.GetString(4);
                     }
-                    if (oleDbRbReader.IsDBNull(5) == false)
+                    if (oleDbReader.IsDBNull(5) == false)
                     {
-                        bildObj.webStamp = oleDbRbReader.GetString(5);
+                        bildObj.webStamp = oleDbReader.GetString(5);
                     }
-                    bildObj.mustWebChange = oleDbRbReader.GetBoolean(6);
-                    bildObj.mustWebDelete = oleDbRbReader.GetBoolean(7);
-                    bildObj.mustWebAdd = oleDbRbReader.GetBoolean(8);
+                    bildObj.mustWebChange = oleDbReader.GetBoolean(6);
+                    bildObj.mustWebDelete = oleDbReader.GetBoolean(7);
+                    bildObj.mustWebAdd = oleDbReader.GetBoolean(8);
 
 					if(bildObj.loadBild() == false)
 					{
@@ -131,9 +131,9 @@ namespace RallaTro
 			}
 			finally 
 			{
-				if(oleDbRbReader != null) 
+				if(oleDbReader != null) 
 				{
-					oleDbRbReader.Close();
+					oleDbReader.Close();
 				}
 				oleDbCmd = null;
 			}		
@@ -163,27 +163,27 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new OleDbCommand(sqlStr, oleDbConn);
-				oleDbRbReader = oleDbCmd.ExecuteReader();
+				oleDbReader = oleDbCmd.ExecuteReader();
 
-				while(oleDbRbReader.Read()) 
+				while(oleDbReader.Read()) 
 				{
 					bildObj = new DatArtikelBild(konfigObj);
 
-					bildObj.id = oleDbRbReader.GetInt32(0);
-					bildObj.artikelId = oleDbRbReader.GetInt32(1);
-					bildObj.lfdId = oleDbRbReader.GetInt32(2);
-					bildObj.lfdNr = oleDbRbReader.GetInt32(3);
-                    if (oleDbRbReader.IsDBNull(4) == false)
+					bildObj.id = oleDbReader.GetInt32(0);
+					bildObj.artikelId = oleDbReader.GetInt32(1);
+					bildObj.lfdId = oleDbReader.GetInt32(2);
+					bildObj.lfdNr = oleDbReader.GetInt32(3);
+                    if (oleDbReader.IsDBNull(4) == false)
                     {
-                        bildObj.fileNameExt = oleDbRbReader.GetString(4);
+                        bildObj.fileNameExt = oleDbReader.GetString(4);
                     }
-                    if (oleDbRbReader.IsDBNull(5) == false)
+                    if (oleDbReader.IsDBNull(5) == false)
                     {
-                        bildObj.webStamp = oleDbRbReader.GetString(5);
+                        bildObj.webStamp = oleDbReader.GetString(5);
                     }
-                    bildObj.mustWebChange = oleDbRbReader.GetBoolean(6);
-                    bildObj.mustWebDelete = oleDbRbReader.GetBoolean(7);
-					bildObj.mustWebAdd = oleDbRbReader.GetBoolean(8);
+                    bildObj.mustWebChange = oleDbReader.GetBoolean(6);
+                    bildObj.mustWebDelete = oleDbReader.GetBoolean(7);
+					bildObj.mustWebAdd = oleDbReader.GetBoolean(8);
 					
 					// es ist nicht notwendig die Bilder zu laden
                     // alle Bilder in die Liste, 
@@ -202,9 +202,9 @@ namespace RallaTro
 			}
 			finally 
 			{
-				if(oleDbRbReader != null) 
+				if(oleDbReader != null) 
 				{
-					oleDbRbReader.Close();
+					oleDbReader.Close();
 				}
 				if (oleDbConn != null)
 				{
@@ -238,27 +238,27 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new OleDbCommand(sqlStr, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                while (oleDbRbReader.Read())
+                while (oleDbReader.Read())
                 {
                     bildObj = new DatArtikelBild(konfigObj);
 
-                    bildObj.id = oleDbRbReader.GetInt32(0);
-                    bildObj.artikelId = oleDbRbReader.GetInt32(1);
-                    bildObj.lfdId = oleDbRbReader.GetInt32(2);
-                    bildObj.lfdNr = oleDbRbReader.GetInt32(3);
-                    if (oleDbRbReader.IsDBNull(4) == false)
+                    bildObj.id = oleDbReader.GetInt32(0);
+                    bildObj.artikelId = oleDbReader.GetInt32(1);
+                    bildObj.lfdId = oleDbReader.GetInt32(2);
+                    bildObj.lfdNr = oleDbReader.GetInt32(3);
+                    if (oleDbReader.IsDBNull(4) == false)
                     {
-                        bildObj.fileNameExt = oleDbRbReader.GetString(4);
+                        bildObj.fileNameExt = oleDbReader.GetString(4);
                     }
-                    if (oleDbRbReader.IsDBNull(5) == false)
+                    if (oleDbReader.IsDBNull(5) == false)
                     {
-                        bildObj.webStamp = oleDbRbReader.GetString(5);
+                        bildObj.webStamp = oleDbReader.GetString(5);
                     }
-                    bildObj.mustWebChange = oleDbRbReader.GetBoolean(6);
-                    bildObj.mustWebDelete = oleDbRbReader.GetBoolean(7);
-                    bildObj.mustWebAdd = oleDbRbReader.GetBoolean(8);
+                    bildObj.mustWebChange = oleDbReader.GetBoolean(6);
+                    bildObj.mustWebDelete = oleDbReader.GetBoolean(7);
+                    bildObj.mustWebAdd = oleDbReader.GetBoolean(8);
 
                     // es ist nicht notwendig die Bilder zu laden
                     // alle Bilder in die Liste, 
@@ -277,9 +277,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {
@@ -310,27 +310,27 @@ namespace RallaTro
 			try
 			{
                 oleDbCmd = new OleDbCommand(sqlStr, openOleDbConn);
-				oleDbRbReader = oleDbCmd.ExecuteReader();
+				oleDbReader = oleDbCmd.ExecuteReader();
 
-				while(oleDbRbReader.Read()) 
+				while(oleDbReader.Read()) 
 				{
 					bildObj = new DatArtikelBild(konfigObj);
 
-					bildObj.id = oleDbRbReader.GetInt32(0);
-					bildObj.artikelId = oleDbRbReader.GetInt32(1);
-					bildObj.lfdId = oleDbRbReader.GetInt32(2);
-					bildObj.lfdNr = oleDbRbReader.GetInt32(3);
-                    if (oleDbRbReader.IsDBNull(4) == false)
+					bildObj.id = oleDbReader.GetInt32(0);
+					bildObj.artikelId = oleDbReader.GetInt32(1);
+					bildObj.lfdId = oleDbReader.GetInt32(2);
+					bildObj.lfdNr = oleDbReader.GetInt32(3);
+                    if (oleDbReader.IsDBNull(4) == false)
                     {
-                        bildObj.fileNameExt = oleDbRbReader.GetString(4);
+                        bildObj.fileNameExt = oleDbReader.GetString(4);
                     }
-                    if (oleDbRbReader.IsDBNull(5) == false)
+                    if (oleDbReader.IsDBNull(5) == false)
                     {
-                        bildObj.webStamp = oleDbRbReader.GetString(5);
+                        bildObj.webStamp = oleDbReader.GetString(5);
                     }
-                    bildObj.mustWebChange = oleDbRbReader.GetBoolean(6);
-                    bildObj.mustWebDelete = oleDbRbReader.GetBoolean(7);
-					bildObj.mustWebAdd = oleDbRbReader.GetBoolean(8);
+                    bildObj.mustWebChange = oleDbReader.GetBoolean(6);
+                    bildObj.mustWebDelete = oleDbReader.GetBoolean(7);
+					bildObj.mustWebAdd = oleDbReader.GetBoolean(8);
 						
 					// es ist nicht notwendig die Bilder zu laden
 					bildListe.Add(bildObj);
@@ -344,9 +344,9 @@ namespace RallaTro
 			}
 			finally 
 			{
-				if(oleDbRbReader != null) 
+				if(oleDbReader != null) 
 				{
-					oleDbRbReader.Close();
+					oleDbReader.Close();
 				}
 				oleDbCmd = null;
 			}		
@@ -374,27 +374,27 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new OleDbCommand(sqlStr, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                while (oleDbRbReader.Read())
+                while (oleDbReader.Read())
                 {
                     bildObj = new DatArtikelBild(konfigObj);
 
-                    bildObj.id = oleDbRbReader.GetInt32(0);
-                    bildObj.artikelId = oleDbRbReader.GetInt32(1);
-                    bildObj.lfdId = oleDbRbReader.GetInt32(2);
-                    bildObj.lfdNr = oleDbRbReader.GetInt32(3);
-                    if (oleDbRbReader.IsDBNull(4) == false)
+                    bildObj.id = oleDbReader.GetInt32(0);
+                    bildObj.artikelId = oleDbReader.GetInt32(1);
+                    bildObj.lfdId = oleDbReader.GetInt32(2);
+                    bildObj.lfdNr = oleDbReader.GetInt32(3);
+                    if (oleDbReader.IsDBNull(4) == false)
                     {
-                        bildObj.fileNameExt = oleDbRbReader.GetString(4);
+                        bildObj.fileNameExt = oleDbReader.GetString(4);
                     }
-                    if (oleDbRbReader.IsDBNull(5) == false)
+                    if (oleDbReader.IsDBNull(5) == false)
                     {
-                        bildObj.webStamp = oleDbRbReader.GetString(5);
+                        bildObj.webStamp = oleDbReader.GetString(5);
                     }
-                    bildObj.mustWebChange = oleDbRbReader.GetBoolean(6);
-                    bildObj.mustWebDelete = oleDbRbReader.GetBoolean(7);
-                    bildObj.mustWebAdd = oleDbRbReader.GetBoolean(8);
+                    bildObj.mustWebChange = oleDbReader.GetBoolean(6);
+                    bildObj.mustWebDelete = oleDbReader.GetBoolean(7);
+                    bildObj.mustWebAdd = oleDbReader.GetBoolean(8);
 
                     // es ist nicht notwendig die Bilder zu laden
                     bildListe.Add(bildObj);
@@ -408,9 +408,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {

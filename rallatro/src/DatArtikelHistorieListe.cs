@@ -54,27 +54,27 @@ namespace RallaTro
 			try
 			{
 				oleDbCmd = new OleDbCommand(sqlStr, openOleDbConn);
-				oleDbRbReader = oleDbCmd.ExecuteReader();
+				oleDbReader = oleDbCmd.ExecuteReader();
 
-				while(oleDbRbReader.Read()) 
+				while(oleDbReader.Read()) 
 				{
 					eintragObj = new DatArtikelHistorieEintrag(konfigObj);
 
-					eintragObj.id = oleDbRbReader.GetInt32(0);
-					eintragObj.artikelId = oleDbRbReader.GetInt32(1);
-					if (oleDbRbReader.IsDBNull(2) == false)
+					eintragObj.id = oleDbReader.GetInt32(0);
+					eintragObj.artikelId = oleDbReader.GetInt32(1);
+					if (oleDbReader.IsDBNull(2) == false)
 					{
 						try
 						{
-							eintragObj.zeitPunkt = oleDbRbReader.GetDateTime(2);
+							eintragObj.zeitPunkt = oleDbReader.GetDateTime(2);
 						}
 						catch (Exception)
 						{
 						}
 					}
-					if (oleDbRbReader.IsDBNull(3) == false)
+					if (oleDbReader.IsDBNull(3) == false)
 					{
-						eintragObj.aktion = oleDbRbReader.GetString(3);
+						eintragObj.aktion = oleDbReader.GetString(3);
 					}
 					historieListe.Add(eintragObj);
 				}
@@ -88,9 +88,9 @@ namespace RallaTro
 			}
 			finally 
 			{
-				if(oleDbRbReader != null) 
+				if(oleDbReader != null) 
 				{
-					oleDbRbReader.Close();
+					oleDbReader.Close();
 				}
 				oleDbCmd = null;
 			}		

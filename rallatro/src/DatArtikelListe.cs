@@ -73,43 +73,43 @@ namespace RallaTro
                 sql = "SELECT * FROM artikel ORDER BY id";
                 oleDbConn.Open();
                 oleDbCmd = new OleDbCommand(sql, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                while(oleDbRbReader.Read())
+                while(oleDbReader.Read())
                 {            
                     objArtikel = new DatArtikel(this.konfigObj);
-                    objArtikel.id = oleDbRbReader.GetInt32(0);
+                    objArtikel.id = oleDbReader.GetInt32(0);
                     // webId ist NOT NULL
-                    objArtikel.webId = oleDbRbReader.GetInt32(1);
+                    objArtikel.webId = oleDbReader.GetInt32(1);
                     // kategorieId ist NOT NULL
-                    objArtikel.kategorieId = oleDbRbReader.GetInt32(2);
+                    objArtikel.kategorieId = oleDbReader.GetInt32(2);
                     // auch lagerNr NOT NULL
-                    if(!oleDbRbReader.IsDBNull(3)) objArtikel.lagerNr = oleDbRbReader.GetString(3);
-                    if(!oleDbRbReader.IsDBNull(4)) objArtikel.bezeichnung = oleDbRbReader.GetString(4);
+                    if(!oleDbReader.IsDBNull(3)) objArtikel.lagerNr = oleDbReader.GetString(3);
+                    if(!oleDbReader.IsDBNull(4)) objArtikel.bezeichnung = oleDbReader.GetString(4);
                     // preis NOT NULL
-                    objArtikel.preis = oleDbRbReader.GetDecimal(5);           
-                    objArtikel.bestandMenge = oleDbRbReader.GetInt32(8);
-                    objArtikel.status = oleDbRbReader.GetInt32(9);
-                    if(!oleDbRbReader.IsDBNull(10)) objArtikel.beschreibung = oleDbRbReader.GetString(10);
-                    if(!oleDbRbReader.IsDBNull(11)) objArtikel.zustand = oleDbRbReader.GetString(11);
-                    if(!oleDbRbReader.IsDBNull(12)) objArtikel.schlagworte = oleDbRbReader.GetString(12);
-                    if(!oleDbRbReader.IsDBNull(13)) objArtikel.versandZusatz = oleDbRbReader.GetString(13);;
-                    if(!oleDbRbReader.IsDBNull(14)) objArtikel.zahlungZusatz = oleDbRbReader.GetString(14);
-                    if(!oleDbRbReader.IsDBNull(17)) objArtikel.userFeld1Name = oleDbRbReader.GetString(17);
-                    if(!oleDbRbReader.IsDBNull(18)) objArtikel.userFeld1Inhalt = oleDbRbReader.GetString(18);
-                    if(!oleDbRbReader.IsDBNull(19)) objArtikel.userFeld2Name = oleDbRbReader.GetString(19);
-                    if(!oleDbRbReader.IsDBNull(20)) objArtikel.userFeld2Inhalt = oleDbRbReader.GetString(20);
-                    if(!oleDbRbReader.IsDBNull(21)) objArtikel.userFeld3Name = oleDbRbReader.GetString(21);
-                    if(!oleDbRbReader.IsDBNull(22)) objArtikel.userFeld3Inhalt = oleDbRbReader.GetString(22);
-                    if(!oleDbRbReader.IsDBNull(23)) objArtikel.gekauftBei = oleDbRbReader.GetString(23);
-                    if(!oleDbRbReader.IsDBNull(25)) objArtikel.inKommission = oleDbRbReader.GetString(25);                   
-                    if(!oleDbRbReader.IsDBNull(26)) objArtikel.webStamp = oleDbRbReader.GetString(26);
+                    objArtikel.preis = oleDbReader.GetDecimal(5);           
+                    objArtikel.bestandMenge = oleDbReader.GetInt32(8);
+                    objArtikel.status = oleDbReader.GetInt32(9);
+                    if(!oleDbReader.IsDBNull(10)) objArtikel.beschreibung = oleDbReader.GetString(10);
+                    if(!oleDbReader.IsDBNull(11)) objArtikel.zustand = oleDbReader.GetString(11);
+                    if(!oleDbReader.IsDBNull(12)) objArtikel.schlagworte = oleDbReader.GetString(12);
+                    if(!oleDbReader.IsDBNull(13)) objArtikel.versandZusatz = oleDbReader.GetString(13);;
+                    if(!oleDbReader.IsDBNull(14)) objArtikel.zahlungZusatz = oleDbReader.GetString(14);
+                    if(!oleDbReader.IsDBNull(17)) objArtikel.userFeld1Name = oleDbReader.GetString(17);
+                    if(!oleDbReader.IsDBNull(18)) objArtikel.userFeld1Inhalt = oleDbReader.GetString(18);
+                    if(!oleDbReader.IsDBNull(19)) objArtikel.userFeld2Name = oleDbReader.GetString(19);
+                    if(!oleDbReader.IsDBNull(20)) objArtikel.userFeld2Inhalt = oleDbReader.GetString(20);
+                    if(!oleDbReader.IsDBNull(21)) objArtikel.userFeld3Name = oleDbReader.GetString(21);
+                    if(!oleDbReader.IsDBNull(22)) objArtikel.userFeld3Inhalt = oleDbReader.GetString(22);
+                    if(!oleDbReader.IsDBNull(23)) objArtikel.gekauftBei = oleDbReader.GetString(23);
+                    if(!oleDbReader.IsDBNull(25)) objArtikel.inKommission = oleDbReader.GetString(25);                   
+                    if(!oleDbReader.IsDBNull(26)) objArtikel.webStamp = oleDbReader.GetString(26);
                     // mustWebChange ist NOT NULL
-                    objArtikel.mustWebChange = oleDbRbReader.GetBoolean(27);
+                    objArtikel.mustWebChange = oleDbReader.GetBoolean(27);
                     // mustWebDelete ist NOT NULL
-                    objArtikel.mustWebDelete = oleDbRbReader.GetBoolean(28);
+                    objArtikel.mustWebDelete = oleDbReader.GetBoolean(28);
                     // mustWebAdd ist NOT NULL
-                    objArtikel.mustWebAdd = oleDbRbReader.GetBoolean(29);
+                    objArtikel.mustWebAdd = oleDbReader.GetBoolean(29);
 
                     if(forWebAbgleich)
                     {
@@ -132,7 +132,7 @@ namespace RallaTro
             }
             finally
             {
-                if(oleDbRbReader != null) oleDbRbReader.Close();
+                if(oleDbReader != null) oleDbReader.Close();
                 if(oleDbConn != null) oleDbConn.Close();
                 oleDbCmd = null;
             }
@@ -190,25 +190,25 @@ namespace RallaTro
                 sql = "SELECT * FROM artikel ORDER BY id";
                 oleDbConn.Open();
                 oleDbCmd = new OleDbCommand(sql, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                while(oleDbRbReader.Read())
+                while(oleDbReader.Read())
                 {            
                     objAbgleich = new DatArtikelForWebabgleich(this.konfigObj);
-                    objAbgleich.id = oleDbRbReader.GetInt32(0);
+                    objAbgleich.id = oleDbReader.GetInt32(0);
                     // webId ist NOT NULL
-                    objAbgleich.webId = oleDbRbReader.GetInt32(1);
+                    objAbgleich.webId = oleDbReader.GetInt32(1);
                   
-                    if(!oleDbRbReader.IsDBNull(26)) objAbgleich.webStamp = oleDbRbReader.GetString(26);
+                    if(!oleDbReader.IsDBNull(26)) objAbgleich.webStamp = oleDbReader.GetString(26);
                     // mustWebChange ist NOT NULL
-                    objAbgleich.mustWebChange = oleDbRbReader.GetBoolean(27);
+                    objAbgleich.mustWebChange = oleDbReader.GetBoolean(27);
                     // mustWebDelete ist NOT NULL
-                    objAbgleich.mustWebDelete = oleDbRbReader.GetBoolean(28);
+                    objAbgleich.mustWebDelete = oleDbReader.GetBoolean(28);
                     // mustWebAdd ist NOT NULL
-                    objAbgleich.mustWebAdd = oleDbRbReader.GetBoolean(29);
+                    objAbgleich.mustWebAdd = oleDbReader.GetBoolean(29);
                     artikelListe.Add(objAbgleich);
                 }
-                oleDbRbReader.Close();
+                oleDbReader.Close();
                 blnReturn=true;
 
                 // Alle Artikel sind gelesen 
@@ -239,7 +239,7 @@ namespace RallaTro
             }
             finally
             {
-                if(oleDbRbReader != null) oleDbRbReader.Close();
+                if(oleDbReader != null) oleDbReader.Close();
                 if(oleDbConn != null) oleDbConn.Close();
                 oleDbCmd = null;
             }

@@ -25,7 +25,7 @@ namespace RallaTro
         // interne Datan
         protected OleDbConnection oleDbConn;
         protected OleDbCommand oleDbCmd;
-        protected OleDbDataReader oleDbRbReader;
+        protected OleDbDataReader oleDbReader;
         protected OleDbTransaction oleDbTrans;
 
 		#region Constructor

@@ -57,16 +57,16 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new OleDbCommand(sql, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                if (oleDbRbReader.Read())
+                if (oleDbReader.Read())
                 {
-                    this.id = oleDbRbReader.GetInt32(0);
-                    this.elternId = oleDbRbReader.GetInt32(1);
+                    this.id = oleDbReader.GetInt32(0);
+                    this.elternId = oleDbReader.GetInt32(1);
                     // Bezeichnung
-                    if (!oleDbRbReader.IsDBNull(2))
+                    if (!oleDbReader.IsDBNull(2))
                     {
-                        this.bezeichnung = oleDbRbReader.GetString(2);
+                        this.bezeichnung = oleDbReader.GetString(2);
                     }
 
                     isOk = true;
@@ -79,9 +79,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {

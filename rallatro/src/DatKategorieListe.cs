@@ -58,19 +58,19 @@ namespace RallaTro
                 oleDbConn.Open();
 
                 oleDbCmd = new OleDbCommand(sql, oleDbConn);
-                oleDbRbReader = oleDbCmd.ExecuteReader();
+                oleDbReader = oleDbCmd.ExecuteReader();
 
-                while (oleDbRbReader.Read())
+                while (oleDbReader.Read())
                 {
                     // ID
                     tKat = new DatKategorie(konfigObj);
-                    tKat.id = oleDbRbReader.GetInt32(0);
-                    tKat.elternId = oleDbRbReader.GetInt32(1);
+                    tKat.id = oleDbReader.GetInt32(0);
+                    tKat.elternId = oleDbReader.GetInt32(1);
 
                     // Bezeichnung
-                    if (!oleDbRbReader.IsDBNull(2))
+                    if (!oleDbReader.IsDBNull(2))
                     {
-                        tKat.bezeichnung = oleDbRbReader.GetString(2);
+                        tKat.bezeichnung = oleDbReader.GetString(2);
                     }
 
                     if (tKat.elternId == 0 || forWebAbgleich == true)
@@ -91,9 +91,9 @@ namespace RallaTro
             }
             finally
             {
-                if (oleDbRbReader != null)
+                if (oleDbReader != null)
                 {
-                    oleDbRbReader.Close();
+                    oleDbReader.Close();
                 }
                 if (oleDbConn != null)
                 {

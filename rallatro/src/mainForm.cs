@@ -1253,7 +1253,7 @@ namespace RallaTro
 		{
 			int nr = 0;
 			System.Globalization.NumberFormatInfo nfi = null;
-			System.Globalization.CultureInfo culteur = null;
+			System.Globalization.CultureInfo culture = null;
 				
 			
 			vorgaben.fillKategorieAuswahl(kategorieTreeView);
@@ -1266,8 +1266,8 @@ namespace RallaTro
 			vorgaben.statusKommission = cb_kommission.Checked;
 			vorgaben.preisVon = tb_preisVon.Text;
 
-			culteur = new System.Globalization.CultureInfo("de-DE");
-			nfi = culteur.NumberFormat;
+			culture = new System.Globalization.CultureInfo("de-DE");
+			nfi = culture.NumberFormat;
 			if (vorgaben.preisVon.Length > 0)
 			{
 				try

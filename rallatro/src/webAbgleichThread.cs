@@ -42,16 +42,16 @@ namespace RallaTro
 			webservices.resultArtikelKategorien resultKategorien = null;
 			webservices.resultArtikelStatus resultArtikelStatus = null;
 			webservices.resultGetStatus resultGetKategorieStatus = null;
-			webservices.dorvador serverOld = null;
+			webservices.dorvador server = null;
 			try
 			{
-				serverOld = new webservices.dorvador();
+				server = new webservices.dorvador();
 				isFertig =  false;
 				if (kategorieAbgleich == false)
 				{
 					resultGetKategorieStatus = new RallaTro.webservices.resultGetStatus();
 					logInfo("Statusabfrage Kategorien gestartet");
-					resultGetKategorieStatus = serverOld.getKategorieStatus(userName, userPwd, "vendor.example:5036");
+					resultGetKategorieStatus = server.getKategorieStatus(userName, userPwd, "vendor.example:5036");
 					logInfo("Statusabfrage Kategorien beendet");
 					if (resultGetKategorieStatus.resultCode != 0)
 					{
@@ -76,7 +76,7 @@ namespace RallaTro
 					reset();
 					resultKategorien = new webservices.resultArtikelKategorien();
 					logInfo("Kategorien aufrufen gestartet");
-					resultKategorien = serverOld.getArtikelKategorien(userName, userPwd, "vendor.example:5036");
+					resultKategorien = server.getArtikelKategorien(userName, userPwd, "vendor.example:5036");
 					logInfo("Kategorien erhalten");
 					if (resultKategorien.resultCode != 0)
 					{
@@ -113,7 +113,7 @@ namespace RallaTro
 					reset();
 					resultArtikelStatus = new webservices.resultArtikelStatus();
 					logInfo("Artikelstati abrufen gestartet");
-					resultArtikelStatus = serverOld.getArtikelStatus(userName, userPwd, "vendor.example:5036");
+					resultArtikelStatus = server.getArtikelStatus(userName, userPwd, "vendor.example:5036");
 					logInfo("Artikelstati erhalten");
 					if (resultArtikelStatus.resultCode != 0)
 					{
@@ -170,7 +170,7 @@ namespace RallaTro
 
 			string[] relevanteBilder = null;
 			string[] relevanteBilderStamp = null;
-			int authBildAnzahl = 0;
+			int webBildAnzahl = 0;
 			try
 			{
 				artikel = new DatArtikel(sysMainObj.konfig);
@@ -235,14 +235,14 @@ namespace RallaTro
 							}
 							relevanteBilder = null;
 							relevanteBilder = itemStatus.webBilder.Split(',');
-							authBildAnzahl = relevanteBilder.Length - 1;
+							webBildAnzahl = relevanteBilder.Length - 1;
 							relevanteBilderStamp = null;
 							relevanteBilderStamp = itemStatus.webBildStamp.Split(',');
-							if (authBildAnzahl != artikelWeb.bildCount)
+							if (webBildAnzahl != artikelWeb.bildCount)
 							{
 								//Bilder nachholen weil bildanzahl anders war
 								//wenn aber hier kein bild vorhanden ist, sprich im Web anders, dann vom server neue bilder holen
-								if ((authBildAnzahl > 0) && (artikelWeb.bildCount == 0))
+								if ((webBildAnzahl > 0) && (artikelWeb.bildCount == 0))
 								{
 									for (l2=0; l2 < relevanteBilder.Length; l2++)
 									{
@@ -266,7 +266,7 @@ namespace RallaTro
 									artikelWeb.buildWebTodoForRelevanteBilder(relevanteBilder, relevanteBilderStamp, ref artikelAbgleichToDoListe, itemStatus.webId, this.oleDbConn);
 								}
 							}
-							else if ((authBildAnzahl > 0) && (artikelWeb.bildCount > 0))
+							else if ((webBildAnzahl > 0) && (artikelWeb.bildCount > 0))
 							{
 								//abgleich nur der bilder notwendig
 								artikelWeb.buildWebTodoForRelevanteBilder(relevanteBilder, relevanteBilderStamp, ref artikelAbgleichToDoListe, itemStatus.webId, this.oleDbConn);

@@ -9,7 +9,7 @@ namespace RallaTro
 {
     public class webAbgleichTodo : DatBasisClass
     {
-        private const string funktionName = "YOUR_PARTNER_KEY";
+        private const string partnerKey = "YOUR_PARTNER_KEY";
 
         public web_abgleich_art abgleichArt;
         public int artikelWebId;
@@ -98,7 +98,7 @@ namespace RallaTro
                         tmpDatArtikel.fillToWebArtikel(ref tmpArtikel);
                         inResultAddArtikel = new resultAddArtikel();
                         // AddArtikel 
-                        inResultAddArtikel = dorvaDorService.addArtikel(userName, pwd, funktionName, tmpArtikel);
+                        inResultAddArtikel = dorvaDorService.addArtikel(userName, pwd, partnerKey, tmpArtikel);
                         if (inResultAddArtikel.resultCode == 0)
                         {
                             tmpDatArtikel.webId = inResultAddArtikel.webId;
@@ -150,7 +150,7 @@ namespace RallaTro
                         }
                         tmpDatArtikel.fillToWebArtikel(ref tmpArtikel);
                         inResultChangeArtikel = new resultChangeArtikel();
-                        inResultChangeArtikel = dorvaDorService.changeArtikel(userName, pwd, funktionName, tmpDatArtikel.webId, tmpArtikel);
+                        inResultChangeArtikel = dorvaDorService.changeArtikel(userName, pwd, partnerKey, tmpDatArtikel.webId, tmpArtikel);
                         if (inResultChangeArtikel.resultCode == 0)
                         {
                             tmpDatArtikel.webStamp = inResultChangeArtikel.webStamp;
@@ -190,7 +190,7 @@ namespace RallaTro
                         }
                         inResultDeleteArtikel = new resultDeleteArtikel();
                         // DeleteArtikel 
-                        inResultDeleteArtikel = dorvaDorService.deleteArtikel(userName, pwd, funktionName, tmpDatArtikel.webId);
+                        inResultDeleteArtikel = dorvaDorService.deleteArtikel(userName, pwd, partnerKey, tmpDatArtikel.webId);
                         if (inResultDeleteArtikel.resultCode == 0)
                         {
                             tmpDatArtikel.mustWebAdd = false;
@@ -223,7 +223,7 @@ namespace RallaTro
                         tmpDatArtikel = new DatArtikel(konfigObj);
                         inResultGetArtikel = new resultGetArtikel();
                         // GetArtikel 
-                        inResultGetArtikel = dorvaDorService.getArtikel(userName, pwd, funktionName, artikelWebId);
+                        inResultGetArtikel = dorvaDorService.getArtikel(userName, pwd, partnerKey, artikelWebId);
                         if (inResultGetArtikel.resultCode == 0)
                         {
                             if (artikelInternId == 0)
@@ -289,7 +289,7 @@ namespace RallaTro
                         }
                         inResultGetArtikelBild = new resultGetArtikelBild();
                         // GetArtikelBild 
-                        inResultGetArtikelBild = dorvaDorService.getArtikelBild(userName, pwd, funktionName, artikelWebId, bildId);
+                        inResultGetArtikelBild = dorvaDorService.getArtikelBild(userName, pwd, partnerKey, artikelWebId, bildId);
                         if (inResultGetArtikelBild.resultCode == 0)
                         {
                             // neu oder Änderung? (web-Id gewinnt?)
@@ -427,7 +427,7 @@ namespace RallaTro
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
                         }
-                        inResultAddArtikelBild = dorvaDorService.addArtikelBild(userName, pwd, funktionName, artikelWebId, tmpArtikelBild);
+                        inResultAddArtikelBild = dorvaDorService.addArtikelBild(userName, pwd, partnerKey, artikelWebId, tmpArtikelBild);
                         if (inResultAddArtikelBild.resultCode == 0)
                         {
                             tmpDatArtikelBild.webStamp = inResultAddArtikelBild.webStamp;
@@ -486,7 +486,7 @@ namespace RallaTro
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
                         }
-                        inResultChangeArtikelBild = dorvaDorService.changeArtikelBild(userName, pwd, funktionName, artikelWebId, bildId, tmpArtikelBild);
+                        inResultChangeArtikelBild = dorvaDorService.changeArtikelBild(userName, pwd, partnerKey, artikelWebId, bildId, tmpArtikelBild);
                         if (inResultChangeArtikelBild.resultCode == 0)
                         {
                             tmpDatArtikelBild.webStamp = inResultChangeArtikelBild.webStamp;
@@ -522,7 +522,7 @@ namespace RallaTro
                         }
                         inResultDeleteArtikelBild = new resultDeleteArtikelBild();
                         // DeleteArtikelBild 
-                        inResultDeleteArtikelBild = dorvaDorService.deleteArtikelBild(userName, pwd, funktionName, artikelWebId, bildId);
+                        inResultDeleteArtikelBild = dorvaDorService.deleteArtikelBild(userName, pwd, partnerKey, artikelWebId, bildId);
                         if (inResultDeleteArtikelBild.resultCode == 0 || inResultDeleteArtikelBild.resultCode == -404)
                         {
                             // 404 not found ist auch OK
