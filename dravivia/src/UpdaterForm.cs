@@ -148,7 +148,6 @@ namespace dravivia
 				progressBar1.Value=1;
 				Application.DoEvents();
 
-				rgp = new dravivia.webservices.resultGetProgramm();
 				dorvador = new dravivia.webservices.dorvador();
 				
 				rgp=dorvador.getProgramm(updateVersion);

@@ -1250,7 +1250,7 @@ namespace RallaTro
 				MessageBox.Show("Fehler beim Eintragen der Bilder:\r\n" + artikelObj.getUserErrorText()+ "\r\n" + artikelObj.getInternErrorText(),Application.ProductName,MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
 			// imageListView sortieren
-			imageListView.ListViewItemSorter = (System.Collections.IComparer)new ImageListViewItemComparer();
+			imageListView.ListViewItemSorter = new ImageListViewItemComparer();
 			imageListView.Sort();
 
 			artikelObj.historieListe.fillToListView(historieListView);

@@ -70,27 +70,27 @@ namespace RallaTro
 			decimal tmpAfterWidth = 0, tmpAfterHeight = 0;
 			tmpBeforeHeight = bitMap.Height;
 			tmpBeforeWidth = bitMap.Width;
-			tmpAfterWidth = (decimal)tmpBeforeWidth;
-			tmpAfterHeight = (decimal)tmpBeforeHeight;
+			tmpAfterWidth = tmpBeforeWidth;
+			tmpAfterHeight = tmpBeforeHeight;
 			if( tmpBeforeWidth > width || tmpBeforeHeight > height )
 			{
 				if( tmpBeforeWidth >= tmpBeforeHeight )
 				{
-					tmpAfterWidth = (decimal)width;
+					tmpAfterWidth = width;
 					tmpAfterHeight = (decimal)tmpBeforeHeight/(decimal)tmpBeforeWidth * tmpAfterWidth;
-					if( tmpAfterHeight > (decimal)height )
+					if( tmpAfterHeight > height )
 					{
-						tmpAfterHeight = (decimal)height;
+						tmpAfterHeight = height;
 						tmpAfterWidth = (decimal)tmpBeforeWidth / (decimal)tmpBeforeHeight * tmpAfterHeight;
 					}
 				}
 				else
 				{
-					tmpAfterHeight = (decimal)height;
+					tmpAfterHeight = height;
 					tmpAfterWidth = (decimal)tmpBeforeWidth / (decimal)tmpBeforeHeight * tmpAfterHeight;
-					if( tmpAfterWidth > (decimal)width )
+					if( tmpAfterWidth > width )
 					{
-						tmpAfterWidth = (decimal)width;
+						tmpAfterWidth = width;
 						tmpAfterHeight = (decimal)tmpBeforeHeight/(decimal)tmpBeforeWidth * tmpAfterWidth;
 					}
 				}
@@ -128,8 +128,7 @@ namespace RallaTro
 			try
 			{
 				myImageCodecInfoArr = ImageCodecInfo.GetImageEncoders();
-				i = 0;
-				for(; i < myImageCodecInfoArr.Length; i++)
+				for(i = 0; i < myImageCodecInfoArr.Length; i++)
 				{
 					if(myImageCodecInfoArr[i].MimeType == "image/jpeg")
 					{

@@ -93,7 +93,7 @@ namespace RallaTro
                     if(!oleDbReader.IsDBNull(10)) objArtikel.beschreibung = oleDbReader.GetString(10);
                     if(!oleDbReader.IsDBNull(11)) objArtikel.zustand = oleDbReader.GetString(11);
                     if(!oleDbReader.IsDBNull(12)) objArtikel.schlagworte = oleDbReader.GetString(12);
-                    if(!oleDbReader.IsDBNull(13)) objArtikel.versandZusatz = oleDbReader.GetString(13);;
+                    if(!oleDbReader.IsDBNull(13)) objArtikel.versandZusatz = oleDbReader.GetString(13);
                     if(!oleDbReader.IsDBNull(14)) objArtikel.zahlungZusatz = oleDbReader.GetString(14);
                     if(!oleDbReader.IsDBNull(17)) objArtikel.userFeld1Name = oleDbReader.GetString(17);
                     if(!oleDbReader.IsDBNull(18)) objArtikel.userFeld1Inhalt = oleDbReader.GetString(18);

@@ -60,32 +60,32 @@ namespace RallaTro
             decimal newHeight = 0;
             imageHeight = image.Height;
             imageWidth = image.Width;
-            newWidth = (decimal)imageWidth;
-            newHeight = (decimal)imageHeight;
+            newWidth = imageWidth;
+            newHeight = imageHeight;
             if (imageWidth > rect.Width || imageHeight > rect.Height)
             {
                 // Bild größer als gewünschte Kantenlänge
                 if (imageWidth >= imageHeight)
                 {
                     // Bild ist breiter als gewünschte Kantenlänge 
-                    newWidth = (decimal)(int)rect.Width;
+                    newWidth = (int)rect.Width;
                     newHeight = ((decimal)imageHeight / (decimal)imageWidth) * newWidth;
-                    if (newHeight > (decimal)(int)rect.Height)
+                    if (newHeight > (int)rect.Height)
                     {
                         // Bild ist höher als gewünschte Kantenlänge 
-                        newHeight = (decimal)(int)rect.Height;
+                        newHeight = (int)rect.Height;
                         newWidth = ((decimal)imageWidth / (decimal)imageHeight) * newHeight;
                     }
                 }
                 else
                 {
                     // Bild ist höher als gewünschte Kantenlänge 
-                    newHeight = (decimal)(int)rect.Height;
+                    newHeight = (int)rect.Height;
                     newWidth = ((decimal)imageWidth / (decimal)imageHeight) * newHeight;
-                    if (newWidth > (decimal)(int)rect.Width)
+                    if (newWidth > (int)rect.Width)
                     {
                         // Bild ist breiter als gewünschte Kantenlänge 
-                        newWidth = (decimal)(int)rect.Width;
+                        newWidth = (int)rect.Width;
                         newHeight = ((decimal)imageHeight / (decimal)imageWidth) * newWidth;
                     }
                 }

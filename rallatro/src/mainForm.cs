@@ -2130,7 +2130,6 @@ namespace RallaTro
 
 			try
 			{
-				result = new RallaTro.webservices.resultGetProgrammVersion();
 				webservice = new RallaTro.webservices.dorvador();
 				
 				result = webservice.getProgrammVersion(Application.ProductVersion);

@@ -331,7 +331,7 @@ namespace RallaTro
                     // falls die Breite immer noch nicht passt
                     if (picW > bWidth)
                     {
-                        picW = (int)bWidth;
+                        picW = bWidth;
                         picH = (decimal)pHeight / (decimal)pWidth * picW;
                     }
                 }

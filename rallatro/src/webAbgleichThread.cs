@@ -49,7 +49,6 @@ namespace RallaTro
 				isFertig =  false;
 				if (kategorieAbgleich == false)
 				{
-					resultGetKategorieStatus = new RallaTro.webservices.resultGetStatus();
 					logInfo("Statusabfrage Kategorien gestartet");
 					resultGetKategorieStatus = server.getKategorieStatus(userName, userPwd, "vendor.example:5036");
 					logInfo("Statusabfrage Kategorien beendet");
@@ -74,7 +73,6 @@ namespace RallaTro
 					statusLabel.Text = "Kategorien abrufen...";
 					progressBar.Value = 1;
 					reset();
-					resultKategorien = new webservices.resultArtikelKategorien();
 					logInfo("Kategorien aufrufen gestartet");
 					resultKategorien = server.getArtikelKategorien(userName, userPwd, "vendor.example:5036");
 					logInfo("Kategorien erhalten");
@@ -111,7 +109,6 @@ namespace RallaTro
 					statusLabel.Text = "Artikelstatus abrufen...";
 					progressBar.Value = 1;
 					reset();
-					resultArtikelStatus = new webservices.resultArtikelStatus();
 					logInfo("Artikelstati abrufen gestartet");
 					resultArtikelStatus = server.getArtikelStatus(userName, userPwd, "vendor.example:5036");
 					logInfo("Artikelstati erhalten");
@@ -233,10 +230,8 @@ namespace RallaTro
 								todo.artikelInternId = artikelWeb.id;
 								artikelAbgleichToDoListe.Add(todo);
 							}
-							relevanteBilder = null;
 							relevanteBilder = itemStatus.webBilder.Split(',');
 							webBildAnzahl = relevanteBilder.Length - 1;
-							relevanteBilderStamp = null;
 							relevanteBilderStamp = itemStatus.webBildStamp.Split(',');
 							if (webBildAnzahl != artikelWeb.bildCount)
 							{
@@ -392,7 +387,7 @@ namespace RallaTro
 							{
 								throw( new Exception(artikel.getUserErrorText() + "\r\n" + artikel.getInternErrorText()));
 							}
-							todo.artikelWebId= +artikel.webId;
+							todo.artikelWebId = artikel.webId;
 							if ((artikel.webId > 0) || (artikel.mustWebAdd == true))
 							{
 								artikelAbgleichToDoListe.Add(todo);
@@ -410,7 +405,7 @@ namespace RallaTro
 							{
 								throw( new Exception(artikel.getUserErrorText() + "\r\n" + artikel.getInternErrorText()));
 							}
-							todo.artikelWebId= +artikel.webId;
+							todo.artikelWebId = artikel.webId;
 							if (artikel.webId > 0)
 							{
 								artikelAbgleichToDoListe.Add(todo);
@@ -428,7 +423,7 @@ namespace RallaTro
 							{
 								throw( new Exception(artikel.getUserErrorText() + "\r\n" + artikel.getInternErrorText()));
 							}
-							todo.artikelWebId= +artikel.webId;
+							todo.artikelWebId = artikel.webId;
 							if (artikel.webId > 0)
 							{
 								artikelAbgleichToDoListe.Add(todo);

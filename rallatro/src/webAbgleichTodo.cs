@@ -96,7 +96,6 @@ namespace RallaTro
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
                         tmpDatArtikel.fillToWebArtikel(ref tmpArtikel);
-                        inResultAddArtikel = new resultAddArtikel();
                         // AddArtikel 
                         inResultAddArtikel = dorvaDorService.addArtikel(userName, pwd, partnerKey, tmpArtikel);
                         if (inResultAddArtikel.resultCode == 0)
@@ -149,7 +148,6 @@ namespace RallaTro
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
                         tmpDatArtikel.fillToWebArtikel(ref tmpArtikel);
-                        inResultChangeArtikel = new resultChangeArtikel();
                         inResultChangeArtikel = dorvaDorService.changeArtikel(userName, pwd, partnerKey, tmpDatArtikel.webId, tmpArtikel);
                         if (inResultChangeArtikel.resultCode == 0)
                         {
@@ -188,7 +186,6 @@ namespace RallaTro
                         {
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
-                        inResultDeleteArtikel = new resultDeleteArtikel();
                         // DeleteArtikel 
                         inResultDeleteArtikel = dorvaDorService.deleteArtikel(userName, pwd, partnerKey, tmpDatArtikel.webId);
                         if (inResultDeleteArtikel.resultCode == 0)
@@ -221,7 +218,6 @@ namespace RallaTro
                         GC.Collect();
                         GC.WaitForPendingFinalizers();
                         tmpDatArtikel = new DatArtikel(konfigObj);
-                        inResultGetArtikel = new resultGetArtikel();
                         // GetArtikel 
                         inResultGetArtikel = dorvaDorService.getArtikel(userName, pwd, partnerKey, artikelWebId);
                         if (inResultGetArtikel.resultCode == 0)
@@ -287,7 +283,6 @@ namespace RallaTro
                         {
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
-                        inResultGetArtikelBild = new resultGetArtikelBild();
                         // GetArtikelBild 
                         inResultGetArtikelBild = dorvaDorService.getArtikelBild(userName, pwd, partnerKey, artikelWebId, bildId);
                         if (inResultGetArtikelBild.resultCode == 0)
@@ -402,7 +397,6 @@ namespace RallaTro
                         {
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
-                        inResultAddArtikelBild = new resultAddArtikelBild();
                         tmpDatArtikelBild = tmpDatArtikel.bildListe.getBildForId(bildId);
                         if (tmpDatArtikelBild == null)
                         {
@@ -461,7 +455,6 @@ namespace RallaTro
                         {
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
-                        inResultChangeArtikelBild = new resultChangeArtikelBild();
                         tmpDatArtikelBild = tmpDatArtikel.bildListe.getBildForId(bildId);
                         if (tmpDatArtikelBild == null)
                         {
@@ -520,7 +513,6 @@ namespace RallaTro
                         {
                             throw new Exception(tmpDatArtikel.getUserErrorText() + "\r\n" + tmpDatArtikel.getInternErrorText());
                         }
-                        inResultDeleteArtikelBild = new resultDeleteArtikelBild();
                         // DeleteArtikelBild 
                         inResultDeleteArtikelBild = dorvaDorService.deleteArtikelBild(userName, pwd, partnerKey, artikelWebId, bildId);
                         if (inResultDeleteArtikelBild.resultCode == 0 || inResultDeleteArtikelBild.resultCode == -404)
@@ -566,8 +558,8 @@ namespace RallaTro
             decimal tmpAfterWidth = 0, tmpAfterHeight = 0;
             tmpBeforeHeight = image.Height;
             tmpBeforeWidth = image.Width;
-            tmpAfterWidth = (decimal)tmpBeforeWidth;
-            tmpAfterHeight = (decimal)tmpBeforeHeight;
+            tmpAfterWidth = tmpBeforeWidth;
+            tmpAfterHeight = tmpBeforeHeight;
 
             // Bilder können maximal 640x480 oder 480x640 Pixel groß sein.
 
